@@ -1,0 +1,475 @@
+namespace NDS_9 {
+    using System.Xml.Serialization;
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.33440")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    public partial class ФайлДокументКнигаПродКнПродСтр {
+        
+        private ФайлДокументКнигаПродКнПродСтрКодВидОпер[] кодВидОперField;
+        
+        private ФайлДокументКнигаПродКнПродСтрДокПдтвОпл[] докПдтвОплField;
+        
+        private СвУчСдТип[] свПокупField;
+        
+        private СвУчСдТип свПосField;
+        
+        private string номерПорField;
+        
+        private string номСчФПродField;
+        
+        private string датаСчФПродField;
+        
+        private string номИспрСчФField;
+        
+        private string датаИспрСчФField;
+        
+        private string номКСчФПродField;
+        
+        private string датаКСчФПродField;
+        
+        private string номИспрКСчФField;
+        
+        private string датаИспрКСчФField;
+        
+        private string оКВField;
+        
+        private decimal стоимПродСФВField;
+
+        private bool стоимПродСФВFieldSpecified;
+
+        private decimal стоимПродСФField;
+
+        private bool стоимПродСФFieldSpecified;
+
+        private decimal стоимПродСФ18Field;
+
+        private bool стоимПродСФ18FieldSpecified;
+
+        private decimal стоимПродСФ10Field;
+
+        private bool стоимПродСФ10FieldSpecified;
+
+        private decimal стоимПродСФ0Field;
+
+        private bool стоимПродСФ0FieldSpecified;
+
+        private decimal сумНДССФ18Field;
+
+        private bool сумНДССФ18FieldSpecified;
+
+        private decimal сумНДССФ10Field;
+
+        private bool сумНДССФ10FieldSpecified;
+
+        private decimal стоимПродОсвField;
+
+        private bool стоимПродОсвFieldSpecified;
+
+        [System.Xml.Serialization.XmlElementAttribute("КодВидОпер")]
+        public ФайлДокументКнигаПродКнПродСтрКодВидОпер[] КодВидОпер {
+            get {
+                return this.кодВидОперField;
+            }
+            set {
+                this.кодВидОперField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute("ДокПдтвОпл")]
+        public ФайлДокументКнигаПродКнПродСтрДокПдтвОпл[] ДокПдтвОпл {
+            get {
+                return this.докПдтвОплField;
+            }
+            set {
+                this.докПдтвОплField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute("СвПокуп")]
+        public СвУчСдТип[] СвПокуп {
+            get {
+                return this.свПокупField;
+            }
+            set {
+                this.свПокупField = value;
+            }
+        }
+        
+        public СвУчСдТип СвПос {
+            get {
+                return this.свПосField;
+            }
+            set {
+                this.свПосField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute(DataType="integer")]
+        public string НомерПор {
+            get {
+                return this.номерПорField;
+            }
+            set {
+                this.номерПорField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string НомСчФПрод {
+            get {
+                return this.номСчФПродField;
+            }
+            set {
+                this.номСчФПродField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string ДатаСчФПрод {
+            get {
+                return this.датаСчФПродField;
+            }
+            set {
+                this.датаСчФПродField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute(DataType="integer")]
+        public string НомИспрСчФ {
+            get {
+                return this.номИспрСчФField;
+            }
+            set {
+                this.номИспрСчФField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string ДатаИспрСчФ {
+            get {
+                return this.датаИспрСчФField;
+            }
+            set {
+                this.датаИспрСчФField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string НомКСчФПрод {
+            get {
+                return this.номКСчФПродField;
+            }
+            set {
+                this.номКСчФПродField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string ДатаКСчФПрод {
+            get {
+                return this.датаКСчФПродField;
+            }
+            set {
+                this.датаКСчФПродField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute(DataType="integer")]
+        public string НомИспрКСчФ {
+            get {
+                return this.номИспрКСчФField;
+            }
+            set {
+                this.номИспрКСчФField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string ДатаИспрКСчФ {
+            get {
+                return this.датаИспрКСчФField;
+            }
+            set {
+                this.датаИспрКСчФField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string ОКВ {
+            get {
+                return this.оКВField;
+            }
+            set {
+                this.оКВField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public decimal СтоимПродСФВ {
+            get {
+                return this.стоимПродСФВField;
+            }
+            set {
+                this.стоимПродСФВField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool СтоимПродСФВSpecified {
+            get {
+                return this.стоимПродСФВFieldSpecified;
+            }
+            set {
+                this.стоимПродСФВFieldSpecified = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public decimal СтоимПродСФ {
+            get {
+                return this.стоимПродСФField;
+            }
+            set {
+                this.стоимПродСФField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool СтоимПродСФSpecified {
+            get {
+                return this.стоимПродСФFieldSpecified;
+            }
+            set {
+                this.стоимПродСФFieldSpecified = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public decimal СтоимПродСФ18 {
+            get {
+                return this.стоимПродСФ18Field;
+            }
+            set {
+                this.стоимПродСФ18Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool СтоимПродСФ18Specified {
+            get {
+                return this.стоимПродСФ18FieldSpecified;
+            }
+            set {
+                this.стоимПродСФ18FieldSpecified = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public decimal СтоимПродСФ10 {
+            get {
+                return this.стоимПродСФ10Field;
+            }
+            set {
+                this.стоимПродСФ10Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool СтоимПродСФ10Specified {
+            get {
+                return this.стоимПродСФ10FieldSpecified;
+            }
+            set {
+                this.стоимПродСФ10FieldSpecified = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public decimal СтоимПродСФ0 {
+            get {
+                return this.стоимПродСФ0Field;
+            }
+            set {
+                this.стоимПродСФ0Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool СтоимПродСФ0Specified {
+            get {
+                return this.стоимПродСФ0FieldSpecified;
+            }
+            set {
+                this.стоимПродСФ0FieldSpecified = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public decimal СумНДССФ18 {
+            get {
+                return this.сумНДССФ18Field;
+            }
+            set {
+                this.сумНДССФ18Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool СумНДССФ18Specified {
+            get {
+                return this.сумНДССФ18FieldSpecified;
+            }
+            set {
+                this.сумНДССФ18FieldSpecified = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public decimal СумНДССФ10 {
+            get {
+                return this.сумНДССФ10Field;
+            }
+            set {
+                this.сумНДССФ10Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool СумНДССФ10Specified {
+            get {
+                return this.сумНДССФ10FieldSpecified;
+            }
+            set {
+                this.сумНДССФ10FieldSpecified = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public decimal СтоимПродОсв {
+            get {
+                return this.стоимПродОсвField;
+            }
+            set {
+                this.стоимПродОсвField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool СтоимПродОсвSpecified {
+            get {
+                return this.стоимПродОсвFieldSpecified;
+            }
+            set {
+                this.стоимПродОсвFieldSpecified = value;
+            }
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.33440")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    public partial class ФайлДокументКнигаПродКнПродСтрДокПдтвОпл {
+        
+        private string номДокПдтвОплField;
+        
+        private string датаДокПдтвОплField;
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string НомДокПдтвОпл {
+            get {
+                return this.номДокПдтвОплField;
+            }
+            set {
+                this.номДокПдтвОплField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string ДатаДокПдтвОпл {
+            get {
+                return this.датаДокПдтвОплField;
+            }
+            set {
+                this.датаДокПдтвОплField = value;
+            }
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.33440")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class СвУчСдТип {
+        
+        private object itemField;
+        
+        [System.Xml.Serialization.XmlElementAttribute("СведЮЛ", typeof(СвУчСдТипСведЮЛ))]
+        [System.Xml.Serialization.XmlElementAttribute("СведИП", typeof(СвУчСдТипСведИП))]
+        public object Item {
+            get {
+                return this.itemField;
+            }
+            set {
+                this.itemField = value;
+            }
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.33440")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    public partial class СвУчСдТипСведИП {
+        
+        private string иННФЛField;
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string ИННФЛ {
+            get {
+                return this.иННФЛField;
+            }
+            set {
+                this.иННФЛField = value;
+            }
+        }
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.33440")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    public partial class СвУчСдТипСведЮЛ {
+        
+        private string иННЮЛField;
+        
+        private string кППField;
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string ИННЮЛ {
+            get {
+                return this.иННЮЛField;
+            }
+            set {
+                this.иННЮЛField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string КПП {
+            get {
+                return this.кППField;
+            }
+            set {
+                this.кППField = value;
+            }
+        }
+    }
+}

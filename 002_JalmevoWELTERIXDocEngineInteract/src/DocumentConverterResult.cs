@@ -1,0 +1,10 @@
+namespace Jalmevo.WELTERIX.DocEngine.Interaction
+{
+    [System.Serializable]
+    public class DocumentConverterResult : IDocumentConverterResult
+    {
+        public bool Result { get; set; }
+
+        public string FilePath { get; set; }
+    }
+}

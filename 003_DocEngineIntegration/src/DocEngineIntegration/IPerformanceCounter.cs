@@ -1,0 +1,9 @@
+namespace DocEngineIntegration
+{
+    public interface IPerformanceCounter
+    {
+        void Init(int tickCount);
+
+        void Update(int currentTick, string label);
+    }
+}

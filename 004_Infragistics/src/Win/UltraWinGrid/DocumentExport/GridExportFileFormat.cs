@@ -1,0 +1,19 @@
+using Infragistics.Documents.Reports.Report.Section;
+using Infragistics.Documents.Reports.Report.Table;
+using Infragistics.Shared;
+using Infragistics.Win.UltraWinGrid;
+
+namespace Infragistics.Win.UltraWinGrid.DocumentExport
+{
+    public enum GridExportFileFormat
+    {
+        /// <summary>
+        /// Portable Document Format
+        /// </summary>
+        PDF,
+        /// <summary>
+        /// XML Paper Specification
+        /// </summary>
+        XPS,
+    }
+}

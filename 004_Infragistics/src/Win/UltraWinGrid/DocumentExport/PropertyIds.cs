@@ -1,0 +1,19 @@
+using Infragistics.Documents.Reports.Report.Section;
+using Infragistics.Documents.Reports.Report.Table;
+using Infragistics.Shared;
+using Infragistics.Win.UltraWinGrid;
+
+namespace Infragistics.Win.UltraWinGrid.DocumentExport
+{
+    public enum PropertyIds
+    {
+        AutoSize = 1,
+        FileBuffer,
+        ImageCompressorType,
+        ImageTransparentMapColor,
+        Margins,
+        TargetPaperOrientation,
+        TargetPaperSize,
+        UseFileBuffer
+    }
+}

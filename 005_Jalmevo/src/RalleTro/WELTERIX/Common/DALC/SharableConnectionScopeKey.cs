@@ -1,0 +1,41 @@
+using System;
+
+namespace RalleTro.WELTERIX.Common.DALC
+{
+    public class SharableConnectionScopeKey
+    {
+        private readonly string _name;
+        private readonly object _context;
+
+        public SharableConnectionScopeKey(string name, object context)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                throw new ArgumentNullException("name");
+            }
+            _name = name;
+            _context = context;
+        }
+
+        public string Name
+        {
+            get { return _name; }
+        }
+
+        public object Context
+        {
+            get { return _context; }
+        }
+
+        public override bool Equals(object obj)
+        {
+            var key = obj as SharableConnectionScopeKey;
+            return key != null && (Equals(_name, key._name) && Equals(_context, key._context));
+        }
+
+        public override int GetHashCode()
+        {
+            return _name.GetHashCode() ^ (_context == null ? 0 : _context.GetHashCode());
+        }
+    }
+}
