@@ -96,7 +96,9 @@ namespace XmlToPdfNds2015
                     updateProgressFiles,
                     reportError,
                     convertInSeparateProcess,
-                    testMode);
+                    testMode,
+                    false,
+                    (string)System.Xml.Linq.XElement.Load(inputPath).Attribute("ВерсФорм"));
             }
             catch (Exception)
             {

@@ -663,4 +663,85 @@ namespace XmlToPdf
         /// </summary>
         public ControlledDealFLData FlData { get; set; }
     }
+
+    class ControlledDealAddressRF
+    {
+        // --- атрибуты ---
+        /// <summary>
+        /// Почтовый индекс
+        /// </summary>
+        public string Index { get; set; }
+        /// <summary>
+        /// Код региона
+        /// </summary>
+        public string RegionCode { get; set; }
+        /// <summary>
+        /// Район
+        /// </summary>
+        public string Area { get; set; }
+        /// <summary>
+        /// Город
+        /// </summary>
+        public string City { get; set; }
+        /// <summary>
+        /// Населенный пункт
+        /// </summary>
+        public string Settlement { get; set; }
+        /// <summary>
+        /// Улица
+        /// </summary>
+        public string Street { get; set; }
+        /// <summary>
+        /// Дом
+        /// </summary>
+        public string Building { get; set; }
+        /// <summary>
+        /// Корпус
+        /// </summary>
+        public string Housing { get; set; }
+        /// <summary>
+        /// Квартира
+        /// </summary>
+        public string Apartment { get; set; }
+    }
+
+    class ControlledDealPartOrganization
+    {
+        /// <summary>
+        /// Учетный номер в рамках сделки
+        /// </summary>
+        public long Number { get; set; }
+        /// <summary>
+        /// Признак организации
+        /// </summary>
+        public string Attribute { get; set; }
+        /// <summary>
+        /// Код страны по ОКСМ
+        /// </summary>
+        public string OKSM { get; set; }
+        /// <summary>
+        /// Наименование организации
+        /// </summary>
+        public string Name { get; set; }
+        /// <summary>
+        /// ИНН организации
+        /// </summary>
+        public string INN { get; set; }
+        /// <summary>
+        /// КПП организации
+        /// </summary>
+        public string KPP { get; set; }
+        /// <summary>
+        /// Регистрационный номер в стране регистрации
+        /// </summary>
+        public string RegNumberForeign { get; set; }
+        /// <summary>
+        /// Код налогоплательщика в стране регистрации
+        /// </summary>
+        public string RegCode { get; set; }
+        /// <summary>
+        /// Адрес в стране регистрации
+        /// </summary>
+        public string ForeignAddress { get; set; }
+    }
 }

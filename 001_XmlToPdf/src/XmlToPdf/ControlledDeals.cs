@@ -94,7 +94,7 @@ namespace XmlToPdf
             ControlledDealsReport report = new ControlledDealsReport();
             // _terminate is passed by ref, so the report reads the live field; a cancellation that
             // sets it while the report runs is seen without copying the value again.
-            return report.CreateReport(file, ref _terminate, Progress, NextOutputStream, PagesPerPDF, ProgressFiles, BlankPages, formatVersion);
+            return report.CreateReport(file, ref _terminate, Progress, NextOutputStream, PagesPerPDF, ProgressFiles, BlankPages);
         }
 
         #region private methods

@@ -297,7 +297,7 @@ namespace XmlToPdf
                     var textCtl = cellCtl.AddText();
                     textCtl.Alignment = tableParams.TextAlignment;
                     textCtl.Style = tableParams.TextStyle;
-                    textCtl.AddContent(data[i]);
+                    textCtl.AddContent(data[i].ToString());
                 } 
                 else cellCtl.AddDummy();
             }

@@ -17,7 +17,6 @@ using Entities = NDS_1_506;
 using Infragistics.Documents.Reports.Report;
 using Infragistics.Documents.Reports.Report.Text;
 using Infragistics.Documents.Reports.Report.Section;
-using BarcodeLib;
 using System.Drawing;
 using System.Xml.Serialization;
 using System.IO;
@@ -257,7 +256,7 @@ namespace XmlToPdf.Section
 
                 //разделительные линии
                 var canvas = page.AddCanvas(0, Utilities.PixelsToPoints(467, isHorizontal: false)*Params.SizeCoef);
-                canvas.Pen = new Pen(Colors.Black, 0.5f*Params.SizeCoef);
+                canvas.Pen = new Infragistics.Documents.Reports.Graphics.Pen(Colors.Black, 0.5f*Params.SizeCoef);
                 // A horizontal divider runs across the page, and a vertical one splits the lower
                 // part into the signatory block on the left and the tax office block on the right.
                 canvas.DrawLine(Utilities.PixelsToPoints(18, isHorizontal: true)*Params.SizeCoef, Utilities.PixelsToPoints(0, isHorizontal: false)*Params.SizeCoef,

@@ -166,13 +166,13 @@ namespace XmlToPdf.Section
             {
                 // XmlSerializer.Deserialize throws InvalidOperationException when an entry can't
                 // be read into the model. That exception and XmlException are both reported as
-                // NdsException with the XmlException code; any other failure goes to the generic
+                // NdsException with the book 10 file number; any other failure goes to the generic
                 // wrapper below.
-                throw new NdsException(Errors.XmlException, ioex.Message);
+                throw new NdsException(5, ioex.Message);
             }
             catch (XmlException xex)
             {
-                throw new NdsException(Errors.XmlException, xex.Message);
+                throw new NdsException(5, xex.Message);
             }
             catch (Exception e)
             {

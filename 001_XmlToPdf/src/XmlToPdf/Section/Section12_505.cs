@@ -17,8 +17,6 @@ using Infragistics.Documents.Reports.Report;
 using Infragistics.Documents.Reports.Report.Section;
 using XmlToPdf.Helpers;
 using NDS_1_505;
-using NDS_3_505;
-using NDS_5_505;
 using NDS_8_505;
 using NDS_9_505;
 using NDS_12_505;

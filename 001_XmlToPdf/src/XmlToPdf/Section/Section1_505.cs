@@ -13,8 +13,6 @@ using System.Globalization;
 using Infragistics.Win.UltraWinGrid.DocumentExport;
 using NDS_1_505;
 using XmlToPdf.Helpers;
-using NDS_1_505_1;
-using NDS_1_505_2;
 
 namespace XmlToPdf.Section
 {

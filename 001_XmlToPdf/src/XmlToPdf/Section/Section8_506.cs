@@ -844,7 +844,7 @@ namespace XmlToPdf.Section
                     page1.Height = Params.PageHeight;
                     page1.Width = Params.PageWidth;
                     page1.AddCanvas(0, 0).Pen = Params.LinePen;
-                    AddBarcodeWithBlackSquares(page1, Params.Images["s8p0_506"], x: 20, y: 18);
+                    AddBarcodeWithBlackSquares(page1, Params.Images["s8p0_506"], 20, 18);
 
                     //ИНН
                     AddText(page1, 229, 23, "ИНН", Params.NormalTextStyle);
@@ -1125,7 +1125,7 @@ namespace XmlToPdf.Section
                     page2.AddCanvas(0, 0).Pen = Params.LinePen;
                     // Same header layout as page 1 but with the continuation barcode image
                     // s8p1_506.
-                    AddBarcodeWithBlackSquares(page2, Params.Images["s8p1_506"], x: 20, y: 18);
+                    AddBarcodeWithBlackSquares(page2, Params.Images["s8p1_506"], 20, 18);
 
                     //ИНН
                     AddText(page2, 229, 23, "ИНН", Params.NormalTextStyle);

@@ -15,7 +15,6 @@ using System.IO;
 using System.Linq;
 using Infragistics.Documents.Reports.Report.Section;
 using Infragistics.Documents.Reports.Report.Text;
-using NDS_2;
 using Infragistics.Documents.Reports.Report;
 using NDS_91;
 using System.Xml;
@@ -127,14 +126,14 @@ namespace XmlToPdf.Section
             catch (InvalidOperationException ex)
             {
                 // XmlSerializer reports content that does not fit the sheet type as
-                // InvalidOperationException. It is mapped to the XML message type so the caller
+                // InvalidOperationException. It is tagged with the book 9.1 file number so the caller
                 // sees it as an input error rather than a program error.
-                throw new NdsException((int) MessageType.Xml, ex.Message);
+                throw new NdsException(4, ex.Message);
             }
             catch (XmlException ex)
             {
                 // Malformed XML raised by the reader itself is mapped the same way.
-                throw new NdsException((int) MessageType.Xml, ex.Message);
+                throw new NdsException(4, ex.Message);
             }
             catch (Exception ex)
             {
@@ -275,12 +274,12 @@ namespace XmlToPdf.Section
             {
                 // Errors from the page methods arrive already wrapped as plain Exception, so they
                 // reach the last catch, not these XML ones. Only reader and deserializer errors
-                // raised directly here are mapped to the XML message type.
-                throw new NdsException((int)MessageType.Xml, ex.Message);
+                // raised directly here are tagged with the book 9.1 file number.
+                throw new NdsException(4, ex.Message);
             }
             catch (XmlException ex)
             {
-                throw new NdsException((int)MessageType.Xml, ex.Message);
+                throw new NdsException(4, ex.Message);
             }
             catch (Exception ex)
             {

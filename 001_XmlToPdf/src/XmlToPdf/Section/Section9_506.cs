@@ -524,12 +524,12 @@ namespace XmlToPdf.Section
             catch (InvalidOperationException ex)
             {
                 // The XmlSerializer reports malformed content as InvalidOperationException, so it
-                // is mapped to the same XmlParse error as a raw XmlException.
-                throw new NdsException((int)NdsException.NdsExceptionType.XmlParse, ex.Message);
+                // is reported with the book 9 file number, as a raw XmlException is.
+                throw new NdsException(3, ex.Message);
             }
             catch (System.Xml.XmlException ex)
             {
-                throw new NdsException((int)NdsException.NdsExceptionType.XmlParse, ex.Message);
+                throw new NdsException(3, ex.Message);
             }
             catch (Exception ex)
             {
@@ -643,11 +643,11 @@ namespace XmlToPdf.Section
             }
             catch (InvalidOperationException ex)
             {
-                throw new NdsException((int)NdsException.NdsExceptionType.XmlParse, ex.Message);
+                throw new NdsException(3, ex.Message);
             }
             catch (System.Xml.XmlException ex)
             {
-                throw new NdsException((int)NdsException.NdsExceptionType.XmlParse, ex.Message);
+                throw new NdsException(3, ex.Message);
             }
             catch (Exception ex)
             {

@@ -286,9 +286,9 @@ namespace XmlToPdf.Section
             return text;
         }
 
-        protected IText AddText(ISectionPage sectionPage, int left, int top, string content, Infragistics.Documents.Reports.Report.Text.Style style, TextAlignment alignment = null)
+        protected IText AddText(ISectionPage sectionPage, int left, int top, string content, Infragistics.Documents.Reports.Report.Text.Style style = null, TextAlignment alignment = null)
         {
-            return AddText(sectionPage, left, top, new[] { content }, style, alignment);
+            return AddText(sectionPage, left, top, new[] { content }, style ?? Params.NormalTextStyle, alignment);
         }
 
         /// <summary>
@@ -563,7 +563,7 @@ namespace XmlToPdf.Section
         /// proportionally.
         /// </summary>
         protected IImage AddImage(ISectionPage sectionPage, Image image, int left, int top, 
-            float width, bool keepRatio = true)
+            float width = 88, bool keepRatio = true)
         {
             var image1 = sectionPage.AddImage(image, Utilities.PixelsToPoints(left, true) * Params.SizeCoef, Utilities.PixelsToPoints(top, false) * Params.SizeCoef);
             image1.KeepRatio = keepRatio;
@@ -718,7 +718,7 @@ namespace XmlToPdf.Section
             AddBlackSquare(sectionPage, 753, 1085);
         }
 
-        protected void AddBarcodeWithBlackSquares(ISectionPage sectionPage, Image barcode, int left, int top)
+        protected void AddBarcodeWithBlackSquares(ISectionPage sectionPage, Image barcode, int left = 20, int top = 18)
         {
             // Lays out a square, then the barcode 30 px to the right at 88 pt wide, then a second
             // square 158 px from left, all on the same top.
