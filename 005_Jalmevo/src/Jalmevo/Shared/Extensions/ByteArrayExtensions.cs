@@ -93,7 +93,7 @@ namespace Jalmevo.Shared.Extensions
         {
             using (IZipFile zip = ZipWrapper.F.Create())
             {
-                zip.CompressionLevel = CompressionLevel.BestSpeed;
+                zip.CompressionLevel = Zip.CompressionLevel.BestSpeed;
                 zip.AddFile(DefaultZipFileEntryName, array);
                 return zip.SaveToBytes();
             }

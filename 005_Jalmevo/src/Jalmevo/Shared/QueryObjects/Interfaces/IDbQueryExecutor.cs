@@ -1,0 +1,6 @@
+namespace Jalmevo.Shared.QueryObjects.Interfaces
+{
+    public interface IDbQueryExecutor
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Jalmevo.Shared.QueryObjects.Interfaces
+{
+    public interface IQueryObjectExecutorFactory
+    {
+        IDbQueryExecutor CreateSqlServerExecutor(ISqlConnectionProvider sqlConnectionProvider);
+    }
+}

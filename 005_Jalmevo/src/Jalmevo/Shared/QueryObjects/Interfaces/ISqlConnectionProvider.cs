@@ -1,0 +1,9 @@
+using System.Data.SqlClient;
+
+namespace Jalmevo.Shared.QueryObjects.Interfaces
+{
+    public interface ISqlConnectionProvider
+    {
+        SqlConnection Connection { get; }
+    }
+}
