@@ -6,7 +6,7 @@ namespace RalleTro.WELTERIX.Common.Validation
     public static class FileNameValidator
     {
         // Имя тома должно быть произвольным, за исключением его названия равному meta.xml или card.xml
-        private const string _fileNameRegex = @"^(?!meta.xml|card.xml$)";
+        private const string _fileNameRegex = @"^(?!meta.xml$|card.xml$)";
 
         public static bool IsNameValid(string fileName)
         {

@@ -1,0 +1,9 @@
+namespace RalleTro.WELTERIX.Common.BE
+{
+    /// <summary>
+    /// Система налогообложения абонента.
+    /// </summary>
+    public enum AbonentTaxationTypes
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace RalleTro.WELTERIX.Common.BE
+{
+    /// <summary>
+    /// Общая сущность.
+    /// </summary>
+    public class GenericEntity
+    {
+    }
+}

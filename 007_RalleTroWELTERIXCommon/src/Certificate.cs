@@ -1,0 +1,9 @@
+namespace RalleTro.WELTERIX.Common
+{
+    /// <summary>
+    /// Сертификат.
+    /// </summary>
+    public class Certificate
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace RalleTro.WELTERIX.Common.EmailService
+{
+    /// <summary>
+    /// Изображения, встраиваемые в письма.
+    /// </summary>
+    public enum EmailInlineImages
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace RalleTro.WELTERIX.Common
+{
+    /// <summary>
+    /// Тип программного обеспечения.
+    /// </summary>
+    public enum SoftType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace RalleTro.WELTERIX.CRM.BE.Subscriptions
+{
+	/// <summary>
+	/// Тип канала рассылки
+	/// </summary>
+	public enum ChannelType
+	{
+	}
+}
