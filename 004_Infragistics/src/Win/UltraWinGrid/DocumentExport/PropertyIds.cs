@@ -1,7 +1,5 @@
 using Infragistics.Documents.Reports.Report.Section;
 using Infragistics.Documents.Reports.Report.Table;
-using Infragistics.Shared;
-using Infragistics.Win.UltraWinGrid;
 
 namespace Infragistics.Win.UltraWinGrid.DocumentExport
 {
