@@ -9,7 +9,7 @@ namespace NDS_9 {
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
     public partial class ФайлДокументКнигаПродКнПродСтр {
         
-        private ФайлДокументКнигаПродКнПродСтрКодВидОпер[] кодВидОперField;
+        private string[] кодВидОперField;
         
         private ФайлДокументКнигаПродКнПродСтрДокПдтвОпл[] докПдтвОплField;
         
@@ -37,40 +37,40 @@ namespace NDS_9 {
         
         private string оКВField;
         
-        private decimal стоимПродСФВField;
+        private string стоимПродСФВField;
 
         private bool стоимПродСФВFieldSpecified;
 
-        private decimal стоимПродСФField;
+        private string стоимПродСФField;
 
         private bool стоимПродСФFieldSpecified;
 
-        private decimal стоимПродСФ18Field;
+        private string стоимПродСФ18Field;
 
         private bool стоимПродСФ18FieldSpecified;
 
-        private decimal стоимПродСФ10Field;
+        private string стоимПродСФ10Field;
 
         private bool стоимПродСФ10FieldSpecified;
 
-        private decimal стоимПродСФ0Field;
+        private string стоимПродСФ0Field;
 
         private bool стоимПродСФ0FieldSpecified;
 
-        private decimal сумНДССФ18Field;
+        private string сумНДССФ18Field;
 
         private bool сумНДССФ18FieldSpecified;
 
-        private decimal сумНДССФ10Field;
+        private string сумНДССФ10Field;
 
         private bool сумНДССФ10FieldSpecified;
 
-        private decimal стоимПродОсвField;
+        private string стоимПродОсвField;
 
         private bool стоимПродОсвFieldSpecified;
 
         [System.Xml.Serialization.XmlElementAttribute("КодВидОпер")]
-        public ФайлДокументКнигаПродКнПродСтрКодВидОпер[] КодВидОпер {
+        public string[] КодВидОпер {
             get {
                 return this.кодВидОперField;
             }
@@ -209,7 +209,7 @@ namespace NDS_9 {
         }
         
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СтоимПродСФВ {
+        public string СтоимПродСФВ {
             get {
                 return this.стоимПродСФВField;
             }
@@ -229,7 +229,7 @@ namespace NDS_9 {
         }
         
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СтоимПродСФ {
+        public string СтоимПродСФ {
             get {
                 return this.стоимПродСФField;
             }
@@ -249,7 +249,7 @@ namespace NDS_9 {
         }
         
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СтоимПродСФ18 {
+        public string СтоимПродСФ18 {
             get {
                 return this.стоимПродСФ18Field;
             }
@@ -269,7 +269,7 @@ namespace NDS_9 {
         }
         
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СтоимПродСФ10 {
+        public string СтоимПродСФ10 {
             get {
                 return this.стоимПродСФ10Field;
             }
@@ -289,7 +289,7 @@ namespace NDS_9 {
         }
         
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СтоимПродСФ0 {
+        public string СтоимПродСФ0 {
             get {
                 return this.стоимПродСФ0Field;
             }
@@ -309,7 +309,7 @@ namespace NDS_9 {
         }
         
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СумНДССФ18 {
+        public string СумНДССФ18 {
             get {
                 return this.сумНДССФ18Field;
             }
@@ -329,7 +329,7 @@ namespace NDS_9 {
         }
         
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СумНДССФ10 {
+        public string СумНДССФ10 {
             get {
                 return this.сумНДССФ10Field;
             }
@@ -349,7 +349,7 @@ namespace NDS_9 {
         }
         
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СтоимПродОсв {
+        public string СтоимПродОсв {
             get {
                 return this.стоимПродОсвField;
             }

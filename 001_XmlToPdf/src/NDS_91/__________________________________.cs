@@ -10,7 +10,7 @@ namespace NDS_91
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
     public class ФайлДокументКнигаПродДЛКнПродДЛСтр {
         
-        private ФайлДокументКнигаПродДЛКнПродДЛСтрКодВидОпер[] кодВидОперField;
+        private string[] кодВидОперField;
         
         private ФайлДокументКнигаПродДЛКнПродДЛСтрДокПдтвОпл[] докПдтвОплField;
         
@@ -38,41 +38,41 @@ namespace NDS_91
         
         private string оКВField;
         
-        private decimal стоимПродСФВField;
+        private string стоимПродСФВField;
         
         private bool стоимПродСФВFieldSpecified;
         
-        private decimal стоимПродСФField;
+        private string стоимПродСФField;
         
         private bool стоимПродСФFieldSpecified;
         
-        private decimal стоимПродСФ18Field;
+        private string стоимПродСФ18Field;
         
         private bool стоимПродСФ18FieldSpecified;
         
-        private decimal стоимПродСФ10Field;
+        private string стоимПродСФ10Field;
         
         private bool стоимПродСФ10FieldSpecified;
         
-        private decimal стоимПродСФ0Field;
+        private string стоимПродСФ0Field;
         
         private bool стоимПродСФ0FieldSpecified;
         
-        private decimal сумНДССФ18Field;
+        private string сумНДССФ18Field;
         
         private bool сумНДССФ18FieldSpecified;
         
-        private decimal сумНДССФ10Field;
+        private string сумНДССФ10Field;
         
         private bool сумНДССФ10FieldSpecified;
         
-        private decimal стоимПродОсвField;
+        private string стоимПродОсвField;
         
         private bool стоимПродОсвFieldSpecified;
         
         /// <remarks/>
         [System.Xml.Serialization.XmlElementAttribute("КодВидОпер")]
-        public ФайлДокументКнигаПродДЛКнПродДЛСтрКодВидОпер[] КодВидОпер {
+        public string[] КодВидОпер {
             get {
                 return this.кодВидОперField;
             }
@@ -225,7 +225,7 @@ namespace NDS_91
         
         /// <remarks/>
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СтоимПродСФВ {
+        public string СтоимПродСФВ {
             get {
                 return this.стоимПродСФВField;
             }
@@ -247,7 +247,7 @@ namespace NDS_91
         
         /// <remarks/>
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СтоимПродСФ {
+        public string СтоимПродСФ {
             get {
                 return this.стоимПродСФField;
             }
@@ -269,7 +269,7 @@ namespace NDS_91
         
         /// <remarks/>
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СтоимПродСФ18 {
+        public string СтоимПродСФ18 {
             get {
                 return this.стоимПродСФ18Field;
             }
@@ -291,7 +291,7 @@ namespace NDS_91
         
         /// <remarks/>
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СтоимПродСФ10 {
+        public string СтоимПродСФ10 {
             get {
                 return this.стоимПродСФ10Field;
             }
@@ -313,7 +313,7 @@ namespace NDS_91
         
         /// <remarks/>
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СтоимПродСФ0 {
+        public string СтоимПродСФ0 {
             get {
                 return this.стоимПродСФ0Field;
             }
@@ -335,7 +335,7 @@ namespace NDS_91
         
         /// <remarks/>
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СумНДССФ18 {
+        public string СумНДССФ18 {
             get {
                 return this.сумНДССФ18Field;
             }
@@ -357,7 +357,7 @@ namespace NDS_91
         
         /// <remarks/>
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СумНДССФ10 {
+        public string СумНДССФ10 {
             get {
                 return this.сумНДССФ10Field;
             }
@@ -379,7 +379,7 @@ namespace NDS_91
         
         /// <remarks/>
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public decimal СтоимПродОсв {
+        public string СтоимПродОсв {
             get {
                 return this.стоимПродОсвField;
             }

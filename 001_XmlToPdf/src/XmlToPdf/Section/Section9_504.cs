@@ -382,7 +382,7 @@ namespace XmlToPdf.Section
         /// <summary>
         /// Подсчет страниц раздела 9
         /// </summary>
-        public override bool CountPages(Файл nds, ref bool terminate)
+        public override bool CountPages(NDS_1.Файл nds, ref bool terminate)
         {
             // Adds this section's page count to Params.TotalPages without rendering anything. In
             // the form layout each record needs two pages, plus one for each buyer and each
@@ -457,7 +457,7 @@ namespace XmlToPdf.Section
         /// <summary>
         /// Формирование PDF раздела 9
         /// </summary>
-        public override bool MakePdf(Файл nds, ref bool terminate)
+        public override bool MakePdf(NDS_1.Файл nds, ref bool terminate)
         {
             // Renders the section in the chosen layout. The reader is forward-only, so the
             // return-level values are read first: ПризнСвед9 and НомКорр from Документ, then the
@@ -562,7 +562,7 @@ namespace XmlToPdf.Section
         /// Helper.GetPropValue and placed in the column order of AddTableSection9. Multiple buyers
         /// or payment documents are joined with "; ".
         /// </summary>
-        private bool ProcSectionNew(Файл nds, ФайлДокументКнигаПродКнПродСтр page, string признСвед9, string номКорр, string стПродБезНдс0,
+        private bool ProcSectionNew(NDS_1.Файл nds, ФайлДокументКнигаПродКнПродСтр page, string признСвед9, string номКорр, string стПродБезНдс0,
                                     string стПродОсвВсКПр, string сумНдсвсКПр10, string сумНдсвсКПр18, string стПродБезНдс10, string стПродБезНдс18) {
             try {
                 if (page != null) {
@@ -770,7 +770,7 @@ namespace XmlToPdf.Section
         /// changes between copies. firstPage controls field 001. It is a by-value copy, so setting
         /// it false here affects only the later copies in this call.
         /// </summary>
-        private bool ProcSection(Файл nds, ФайлДокументКнигаПродКнПродСтр page, string признСвед9, string номКорр, string стПродБезНдс0,
+        private bool ProcSection(NDS_1.Файл nds, ФайлДокументКнигаПродКнПродСтр page, string признСвед9, string номКорр, string стПродБезНдс0,
                                     string стПродОсвВсКПр, string сумНдсвсКПр10, string сумНдсвсКПр18, string стПродБезНдс10, string стПродБезНдс18, bool firstPage)
         {
             try
@@ -1021,7 +1021,7 @@ namespace XmlToPdf.Section
         /// first copy (i &gt; 0). Exempt amount 220 uses i != iCount - 1, so it is unflagged only
         /// on the last copy. With a single document, everything falls on one page.
         /// </summary>
-        private bool ProcSection2(Файл nds, ФайлДокументКнигаПродКнПродСтр page, string признСвед9, string номКорр, string стПродБезНдс0,
+        private bool ProcSection2(NDS_1.Файл nds, ФайлДокументКнигаПродКнПродСтр page, string признСвед9, string номКорр, string стПродБезНдс0,
                                     string стПродОсвВсКПр, string сумНдсвсКПр10, string сумНдсвсКПр18, string стПродБезНдс10, string стПродБезНдс18)
         {
             try
@@ -1268,7 +1268,7 @@ namespace XmlToPdf.Section
         /// by rate and 280 holds exempt sales, each split into rubles and kopecks. Every flag is
         /// false, so a missing total still gets its tables, filled with empty strings.
         /// </summary>
-        private bool ProcSection3(Файл nds, ФайлДокументКнигаПродКнПродСтр page, string признСвед9, string номКорр, string стПродБезНдс0,
+        private bool ProcSection3(NDS_1.Файл nds, ФайлДокументКнигаПродКнПродСтр page, string признСвед9, string номКорр, string стПродБезНдс0,
                                     string стПродОсвВсКПр, string сумНдсвсКПр10, string сумНдсвсКПр18, string стПродБезНдс10, string стПродБезНдс18)
         {
             try
