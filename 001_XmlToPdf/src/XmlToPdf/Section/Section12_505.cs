@@ -192,11 +192,11 @@ private bool ProcSection(Файл nds, ФайлДокументВыстСчФ_17
         // both an INN and a KPP. An absent buyer or a null page leaves both values empty.
         string инн_5_12 = string.Empty, кпп_5_12 = string.Empty;
         if (page != null && page.СвПокуп != null) {
-          var fl = page.СвПокуп.Item as СвУчСдТипСведИП;
+          var fl = page.СвПокуп.Item as NDS_12_505.СвУчСдТипСведИП;
           if (fl != null) {
             инн_5_12 = fl.ИННФЛ;
           } else {
-            var ul = page.СвПокуп.Item as СвУчСдТипСведЮЛ;
+            var ul = page.СвПокуп.Item as NDS_12_505.СвУчСдТипСведЮЛ;
             if (ul != null) {
               инн_5_12 = ul.ИННЮЛ;
               кпп_5_12 = ul.КПП;
