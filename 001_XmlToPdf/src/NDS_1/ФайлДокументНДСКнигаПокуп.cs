@@ -1,0 +1,26 @@
+namespace NDS_1
+{
+    using System.Xml.Serialization;
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.33440")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    public class ФайлДокументНДСКнигаПокуп {
+        
+        private string наимКнПокField;
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string НаимКнПок {
+            get {
+                return this.наимКнПокField;
+            }
+            set {
+                this.наимКнПокField = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,78 @@
+namespace NDS_1_506
+{
+    using System.Xml.Serialization;
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.33440")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    public class ФайлДокументНДСНалПодтв0СумОпер4 {
+        
+        private string кодОперField;
+        
+        private string налБазаField;
+        
+        private string налВычПодField;
+        
+        private string налНеПодField;
+        
+        private string налВосстField;
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string КодОпер {
+            get {
+                return this.кодОперField;
+            }
+            set {
+                this.кодОперField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string НалБаза {
+            get {
+                return this.налБазаField;
+            }
+            set {
+                this.налБазаField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string НалВычПод {
+            get {
+                return this.налВычПодField;
+            }
+            set {
+                this.налВычПодField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string НалНеПод {
+            get {
+                return this.налНеПодField;
+            }
+            set {
+                this.налНеПодField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string НалВосст {
+            get {
+                return this.налВосстField;
+            }
+            set {
+                this.налВосстField = value;
+            }
+        }
+    }
+}
