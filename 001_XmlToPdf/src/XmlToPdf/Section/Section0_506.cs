@@ -172,7 +172,7 @@ namespace XmlToPdf.Section
                 }
                 // The same 40-cell field holds the organisation name for legal entities and the
                 // joined full name for individuals.
-                AddFormTable(ref page, Params.TableParams, 17, 201, 40, name, textScale: 5);
+                AddFormTable(ref page, Params.TableParams, 17, 201, 40, name, height: 5);
 
                 AddText(page, 346, 323, "(налогоплательщик)", Params.LessTextStyle8);
 
@@ -281,7 +281,7 @@ namespace XmlToPdf.Section
                 AddText(page, 240, 620, "*", Params.SmallTextStyle);
 
                 var spred = nds.GetPropValue<string>("Документ.Подписант.СвПред.НаимОрг");
-                AddFormTable(ref page, Params.TableParams, 26, 645, 20, spred == null ? String.Empty : spred, textScale: 9);
+                AddFormTable(ref page, Params.TableParams, 26, 645, 20, spred == null ? String.Empty : spred, height: 9);
                 
                 AddText(page, 28, 888, "(наименование организации - представителя налогоплательщика, налогового агента)", Params.LessTextStyle);
 
@@ -315,7 +315,7 @@ namespace XmlToPdf.Section
                 AddText(page, 141, 954, "Наименование документа,", Params.NormalTextStyle);
                 AddText(page, 84, 970, "подтверждающего полномочия представителя", Params.NormalTextStyle);
                 var snamedok = nds.GetPropValue<string>("Документ.Подписант.СвПред.НаимДок");
-                AddFormTable(ref page, Params.TableParams, 26, 987, 20, snamedok, textScale: 2);
+                AddFormTable(ref page, Params.TableParams, 26, 987, 20, snamedok, height: 2);
 
                 //блок налогового органа
                 AddText(page, 462, 471, "Заполняется работником налогового органа", Params.BoldTextStyle);

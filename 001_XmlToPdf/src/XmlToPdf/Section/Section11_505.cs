@@ -298,9 +298,9 @@ namespace XmlToPdf.Section
         // in the row-030 field and the last 6 in the 40-cell continuation strip below at x 16. A
         // value of 44 characters or fewer leaves the strip empty.
         var str = Helper.GetPropValue<string>(page, "НомСчФПрод") ?? string.Empty;
-        AddFormTable(ref sectionPage, Params.TableParams, 358, y - 6, 22, str.Length > 44 ? str.Substring(0, 44) : str, false, borderSize: 8);
+        AddFormTable(ref sectionPage, Params.TableParams, 358, y - 6, 22, str.Length > 44 ? str.Substring(0, 44) : str, false, fSize: 8);
         var str1 = str.Length > 44 ? str.Substring(44) : string.Empty;
-        AddFormTable(ref sectionPage, Params.TableParams, 16, y + 37, 40, str1, false, contSize: 5, borderSize: 8);
+        AddFormTable(ref sectionPage, Params.TableParams, 16, y + 37, 40, str1, false, height: 5, fSize: 8);
         //040
         var ДатаСчФПрод = Helper.GetPropValue<string>(page, "ДатаСчФПрод") == null
                             ? new string[0]
@@ -348,8 +348,8 @@ namespace XmlToPdf.Section
         // The adjustment invoice number splits at 172 characters instead: a 180-character value
         // gives 172 to the row-070 field and the last 8 to the strip at y + 36.
         var s = Helper.GetPropValue<string>(page, "НомКСчФПрод") ?? string.Empty;
-        AddFormTable(ref sectionPage, Params.TableParams, 358, y - 6, 22, s.Length > 172 ? s.Substring(0, 172) : s, false, borderSize: 6);
-        AddFormTable(ref sectionPage, Params.TableParams, 16, y + 36, 40, s.Length > 172 ? s.Substring(172) : string.Empty, false, contSize: 2.5f, borderSize: 6);
+        AddFormTable(ref sectionPage, Params.TableParams, 358, y - 6, 22, s.Length > 172 ? s.Substring(0, 172) : s, false, fSize: 6);
+        AddFormTable(ref sectionPage, Params.TableParams, 16, y + 36, 40, s.Length > 172 ? s.Substring(172) : string.Empty, false, height: 2.5f, fSize: 6);
         //080
         var ДатаКСчФПрод = Helper.GetPropValue<string>(page, "ДатаКСчФПрод") == null
                              ? new string[0]

@@ -170,9 +170,9 @@ private bool ProcSection(Файл nds, ФайлДокументВыстСчФ_17
         AddText(pdfPage, 321, 282, "020", Params.NormalTextStyle);
 
         var номСчФ = Helper.GetPropValue<string>(page, "НомСчФ") ?? string.Empty;
-        AddFormTable(ref pdfPage, Params.TableParams, 358, 275, 22, номСчФ.Length > 44 ? номСчФ.Substring(0, 44) : номСчФ, spanWidth: 8);
+        AddFormTable(ref pdfPage, Params.TableParams, 358, 275, 22, номСчФ.Length > 44 ? номСчФ.Substring(0, 44) : номСчФ, fSize: 8);
         var продолжениеНомера = номСчФ.Length > 44 ? номСчФ.Substring(44) : string.Empty;           
-        AddFormTable(ref pdfPage, Params.TableParams, 16, 309, 40, продолжениеНомера, cellHeight: 6, spanWidth: 8);
+        AddFormTable(ref pdfPage, Params.TableParams, 16, 309, 40, продолжениеНомера, height: 6, fSize: 8);
 
         // The date is split on dots into day, month and year, and any missing part leaves its
         // cells empty. GetPropValue is called once for the null check and again for the split.

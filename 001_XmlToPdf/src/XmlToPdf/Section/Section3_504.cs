@@ -193,7 +193,7 @@ namespace XmlToPdf.Section
 
                 // The title is centred across the page from x 0, one array element per printed
                 // line.
-                AddText(firstPage, 0, 99, new[] { "Раздел 3. Расчет суммы налога, подлежащей уплате в бюджет по операциям, облагаемым по налоговым", "ставкам, предусмотренным пунктами 2 - 4 статьи 164 Налогового кодекса Российской Федерации" }, style: Params.LessTitleTextStyle, aligment: TextAlignment.Center);
+                AddText(firstPage, 0, 99, new[] { "Раздел 3. Расчет суммы налога, подлежащей уплате в бюджет по операциям, облагаемым по налоговым", "ставкам, предусмотренным пунктами 2 - 4 статьи 164 Налогового кодекса Российской Федерации" }, style: Params.LessTitleTextStyle, alignment: TextAlignment.Center);
                 AddText(firstPage, 67, 133, "Налогооблагаемые объекты", Params.ItalicTextStyle7);
                 AddText(firstPage, 131, 145, "1", Params.ItalicTextStyle7);
                 AddText(firstPage, 220, 133, "Код строки", Params.ItalicTextStyle7);
@@ -390,7 +390,7 @@ namespace XmlToPdf.Section
 
                 AddText(firstPage, 534, 92, "Приложение 1 к разделу 3 декларации", Params.NormalTextStyle);
 
-                AddText(firstPage, 0, 118, new[] { "Сумма налога, подлежащая восстановлению и уплате в бюджет за истекший календарный год и предыдущие", "календарные годы" }, style: Params.LessTitleTextStyle, aligment: TextAlignment.Center);
+                AddText(firstPage, 0, 118, new[] { "Сумма налога, подлежащая восстановлению и уплате в бюджет за истекший календарный год и предыдущие", "календарные годы" }, style: Params.LessTitleTextStyle, alignment: TextAlignment.Center);
                 AddText(firstPage, 19, 171, new[] { "Наименование объекта", "недвижимости", "(код строки 010)" }, style: Params.LessTextStyle8);
                 // SaleGoodDate holds the object's name from НаимНедв.
                 var SaleGoodDate = Helper.GetPropValue<string>(node, "НаимНедв");
@@ -589,7 +589,7 @@ namespace XmlToPdf.Section
                     // sheet.
                     AddText(firstPage, 534, 103, "Приложение 2 к разделу 3 декларации", Params.NormalTextStyle);
 
-                    AddText(firstPage, 0, 129, new[] { "Расчет суммы налога, подлежащей уплате по операциям по реализации товаров (работ, услуг), передаче", "имущественных прав, и суммы налога, подлежащей вычету, иностранной организацией, осуществляющей", "предпринимательскую деятельность на территории Российской Федерации через свои подразделения", "(представительства, отделения)" }, style: Params.LessTitleTextStyle, aligment: TextAlignment.Center);
+                    AddText(firstPage, 0, 129, new[] { "Расчет суммы налога, подлежащей уплате по операциям по реализации товаров (работ, услуг), передаче", "имущественных прав, и суммы налога, подлежащей вычету, иностранной организацией, осуществляющей", "предпринимательскую деятельность на территории Российской Федерации через свои подразделения", "(представительства, отделения)" }, style: Params.LessTitleTextStyle, alignment: TextAlignment.Center);
                     AddText(firstPage, 47, 212, "КПП подразделений иностранной", Params.ItalicTextStyle);
                     AddText(firstPage, 40, 226, "организации, состоящей на учете в",  Params.ItalicTextStyle);
                     AddText(firstPage, 24, 238, "налоговых органах Российской Федерации",  Params.ItalicTextStyle);

@@ -558,7 +558,7 @@ namespace XmlToPdf.Section
                 // The asset name (row 010) comes from НаимООС on node and is drawn into a 33-box
                 // table. This is the only call here that passes the rowHeight argument.
                 string textTOV = Helper.GetPropValue<string>(node, "НаимООС");
-                AddFormTable(ref page, Params.TableParams, 150, 169, 33, textTOV, false, rowHeight: 3);
+                AddFormTable(ref page, Params.TableParams, 150, 169, 33, textTOV, false, height: 3);
                 // From here xt again tracks the vertical position, stepping 50 per row through
                 // rows 020 to 060.
                 int xt = 275;

@@ -557,7 +557,7 @@ namespace XmlToPdf.Section
                     // below at the left margin. For example, a 50-character number gives 44 + 6,
                     // and a null number gives two empty tables.
                     var sup = Helper.GetPropValue<string>(page, "НомСчФПрод") ?? string.Empty;
-                    AddFormTable(ref page_18, Params.TableParams, 358, 288, 22, sup.Length > 44 ? sup.Substring(0, 44) : sup, j > 0, fontSize: 8);
+                    AddFormTable(ref page_18, Params.TableParams, 358, 288, 22, sup.Length > 44 ? sup.Substring(0, 44) : sup, j > 0, fSize: 8);
                     var sup1 = sup.Length > 44 ? sup.Substring(44) : string.Empty;
                     AddFormTable(ref page_18, Params.TableParams, 16, 322, 40, sup1, j > 0, 6, 8);
 
@@ -592,7 +592,7 @@ namespace XmlToPdf.Section
                     // example, a 200-character value puts 172 characters on row 140 and 28
                     // characters on the continuation row.
                     var num = Helper.GetPropValue<string>(page, "НомКСчФПрод") ?? string.Empty;
-                    AddFormTable(ref page_18, Params.TableParams, 358, 703, 22, num.Length > 172 ? num.Substring(0, 172) : num, j > 0, fontSize: 6);
+                    AddFormTable(ref page_18, Params.TableParams, 358, 703, 22, num.Length > 172 ? num.Substring(0, 172) : num, j > 0, fSize: 6);
                     AddFormTable(ref page_18, Params.TableParams, 16, 738, 40, num.Length > 172 ? num.Substring(172) : string.Empty, j > 0, 2.5f, 6);
 
                     var date1 = (Helper.GetPropValue<string>(page, "ДатаКСчФПрод") ?? string.Empty).Split(new[] { '.' });
@@ -777,7 +777,7 @@ namespace XmlToPdf.Section
                     string dateAccept = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > j ? Helper.GetPropValue<string>(page.ДокПдтвОпл[j], "ДатаДокПдтвОпл") : string.Empty;
                     // The document number uses the same 172-character split at font size 6 as the
                     // correction invoice number. Both tables are flagged when the number is empty.
-                    AddFormTable(ref page_19, Params.TableParams, 358, 220, 22, numAccept.Length > 172 ? numAccept.Substring(0, 172) : numAccept, string.IsNullOrEmpty(numAccept), fontSize: 6);
+                    AddFormTable(ref page_19, Params.TableParams, 358, 220, 22, numAccept.Length > 172 ? numAccept.Substring(0, 172) : numAccept, string.IsNullOrEmpty(numAccept), fSize: 6);
                     AddFormTable(ref page_19, Params.TableParams, 16, 254, 40, numAccept.Length > 172 ? numAccept.Substring(172) : string.Empty, string.IsNullOrEmpty(numAccept), 2.5f, 6);
 
                     // The date tables are flagged by whether the date string is empty,

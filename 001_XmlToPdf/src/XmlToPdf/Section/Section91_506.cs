@@ -565,10 +565,10 @@ namespace XmlToPdf.Section
                     // table and the 40-cell overflow table 40 units lower; the 1.5 and 2.5
                     // arguments differ from the 6 used for row 100.
                     string НомКСчФПрод = XmlToPdf.Helpers.Helper.GetPropValue<string>(page, "НомКСчФПрод") ?? string.Empty;
-                    AddFormTable(ref section, Params.TableParams, 358, ypos - 6, 22, НомКСчФПрод.Length > 172 ? НомКСчФПрод.Substring(0, 172) : НомКСчФПрод, i > 0, 1.5);
+                    AddFormTable(ref section, Params.TableParams, 358, ypos - 6, 22, НомКСчФПрод.Length > 172 ? НомКСчФПрод.Substring(0, 172) : НомКСчФПрод, i > 0, 1.5f);
                     ypos = ypos + 40;
                     AddFormTable(ref section, Params.TableParams, 16, ypos - 6, 40,
-                                 НомКСчФПрод.Length > 172 ? НомКСчФПрод.Substring(172) : string.Empty, i > 0, 2.5);
+                                 НомКСчФПрод.Length > 172 ? НомКСчФПрод.Substring(172) : string.Empty, i > 0, 2.5f);
 
                     var ddd2 = (XmlToPdf.Helpers.Helper.GetPropValue<string>(page, "ДатаКСчФПрод") ?? String.Empty).Split('.');
                     ypos = ypos + 75;
@@ -736,8 +736,8 @@ namespace XmlToPdf.Section
                     // As with row 140, the number splits at 172 characters between the row 200
                     // table and the overflow table below. Both tables are flagged when the number
                     // is empty.
-                    AddFormTable(ref section, Params.TableParams, 358, 215, 22, номДокОпл.Length > 172 ? номДокОпл.Substring(0, 172) : номДокОпл, string.IsNullOrEmpty(номДокОпл), 1.5);
-                    AddFormTable(ref section, Params.TableParams, 16, 254, 40, номДокОпл.Length > 172 ? номДокОпл.Substring(172) : string.Empty, string.IsNullOrEmpty(номДокОпл), 2.5);
+                    AddFormTable(ref section, Params.TableParams, 358, 215, 22, номДокОпл.Length > 172 ? номДокОпл.Substring(0, 172) : номДокОпл, string.IsNullOrEmpty(номДокОпл), 1.5f);
+                    AddFormTable(ref section, Params.TableParams, 16, 254, 40, номДокОпл.Length > 172 ? номДокОпл.Substring(172) : string.Empty, string.IsNullOrEmpty(номДокОпл), 2.5f);
                     // The payment date is kept null-safe separately, because the null coalescing
                     // above applies only to the number. The three date tables are flagged when the
                     // date is empty.

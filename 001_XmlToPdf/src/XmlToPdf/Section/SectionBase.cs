@@ -263,12 +263,12 @@ namespace XmlToPdf.Section
             return text;
         }
 
-        protected IText AddText(ISectionPage sectionPage, int left, int top, string[] content, Infragistics.Documents.Reports.Report.Text.Style style, TextAlignment alignment = null)
+        protected IText AddText(ISectionPage sectionPage, int left, int top, string[] content, Infragistics.Documents.Reports.Report.Text.Style style = null, TextAlignment alignment = null)
         {
             // x and y are converted separately (true for horizontal, false for vertical) and then
             // scaled by SizeCoef, so callers pass page-layout pixels.
             var text = sectionPage.AddText(Utilities.PixelsToPoints(left, true) * Params.SizeCoef, Utilities.PixelsToPoints(top, false) * Params.SizeCoef);
-            text.Style = style;
+            text.Style = style ?? Params.NormalTextStyle;
             if (alignment != null)
             {
                 text.Alignment = alignment;
@@ -288,7 +288,7 @@ namespace XmlToPdf.Section
 
         protected IText AddText(ISectionPage sectionPage, int left, int top, string content, Infragistics.Documents.Reports.Report.Text.Style style = null, TextAlignment alignment = null)
         {
-            return AddText(sectionPage, left, top, new[] { content }, style ?? Params.NormalTextStyle, alignment);
+            return AddText(sectionPage, left, top, new[] { content }, style, alignment);
         }
 
         /// <summary>
