@@ -265,7 +265,7 @@ namespace XmlToPdf
             // The trailing backslash is trimmed first so that a directory already ending in "\"
             // does not get a doubled separator. It is then added back so that a sibling such as
             // "C:\data2\x.xml" does not pass a prefix test against "C:\data".
-            var prefix = directory.TrimEnd('\\') + @"\";
+            var prefix = Path.GetFullPath(directory.TrimEnd('\\') + @"\");
             if (!fullPath.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
                 throw new InvalidOperationException(string.Format("файл {0} находится вне каталога {1}", fileName, directory));
             return fullPath;
