@@ -19,6 +19,11 @@ namespace Tests
             return int.Parse(Regex.Match(Run("pdfinfo", "\"" + pdfPath + "\""), @"Pages:\s+(\d+)").Groups[1].Value);
         }
 
+        public static string PageSize(string pdfPath)
+        {
+            return Regex.Match(Run("pdfinfo", "\"" + pdfPath + "\""), @"Page size:\s+(\S+ x \S+)").Groups[1].Value;
+        }
+
         static string Run(string tool, string arguments)
         {
             var info = new ProcessStartInfo(tool, arguments) { UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = System.Text.Encoding.UTF8 };

@@ -223,7 +223,7 @@ namespace XmlToPdf
         }
 
         /// <summary>
-        /// Handles form version 5.04 and returns true on success. Any failure is rethrown as a new
+        /// Handles form version 5.04 and returns true on success, false once cancelled. Any failure is rethrown as a new
         /// exception whose message Helper.ProcException builds from a main-document error prefix
         /// and the original exception.
         /// </summary>
@@ -343,7 +343,7 @@ namespace XmlToPdf
                 {
                     sectionBaseWithSign.PrintSign(_signParams);
                 }
-                return true;
+                return !terminate;
             }
             catch (Exception exp)
             {
@@ -454,7 +454,7 @@ namespace XmlToPdf
                 {
                     sectionBaseWithSign.PrintSign(_signParams);
                 }
-                return true;
+                return !terminate;
             }
             catch (Exception exp)
             {
@@ -562,7 +562,7 @@ namespace XmlToPdf
                 {
                     sectionBaseWithSign.PrintSign(_signParams);
                 }
-                return true;
+                return !terminate;
             }
             catch (Exception exp)
             {

@@ -49,7 +49,7 @@ namespace XmlToPdf.Section
             inputStream = inputStreamIn;
             // Resolved against the application base directory rather than the working directory,
             // so the lookup does not depend on where the process was started.
-            pathPriznakFile = AppDomain.CurrentDomain.BaseDirectory + "Formatcheck/Priznak.xml";
+            pathPriznakFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Formatcheck/Priznak.xml");
         }
 
         /// <summary>
