@@ -10,7 +10,6 @@ using RalleTro.WELTERIX.DocEngine.Transformation;
 using RalleTro.WELTERIX.DocEngine.Transformation.PDF;
 using RalleTro.WELTERIX.DocEngine.Transformation.TemplateRecognition;
 using Jalmevo.WELTERIX.KndVersionIdentification;
-using RalleTro.WELTERIX.DocEngine.Common.Interaction;
 
 namespace DocEngineIntegration
 {

@@ -1,0 +1,7 @@
+namespace RalleTro.WELTERIX.DocEngine.Transformation
+{
+    public class TransformationMessage
+    {
+        public string MessageText { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace RalleTro.WELTERIX.DocEngine.Transformation
+{
+    public enum TransformationStatus
+    {
+        Success,
+        Errors
+    }
+}
