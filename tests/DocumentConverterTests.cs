@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Text;
 using DocEngineIntegration;
 using Jalmevo.WELTERIX.DocEngine.Interaction.ProcessProgress;
 using Xunit;
@@ -27,15 +25,6 @@ namespace Tests
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "docengine", name);
         }
 
-        private static string PdfText(string path)
-        {
-            var start = new ProcessStartInfo("pdftotext", "\"" + path + "\" -") { RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 };
-            using (var process = Process.Start(start))
-            {
-                return process.StandardOutput.ReadToEnd();
-            }
-        }
-
         [Fact]
         public void ConvertsVatReturnToPdf()
         {
@@ -43,7 +32,7 @@ namespace Tests
             var result = new DocumentConverter().ConvertToDirectory(Data("nds505.xml"), _dir, null, new NullProcessProgress());
             Assert.True(result.Result);
             Assert.Equal(_dir, Path.GetDirectoryName(result.FilePath));
-            string text = PdfText(result.FilePath);
+            string text = PdfText.Read(result.FilePath);
             Assert.Contains("Форма по КНД 1151001", text);
             Assert.Contains("ООО РОМАШКА", text);
         }
@@ -54,7 +43,7 @@ namespace Tests
             var result = new DocumentConverter().ConvertToDirectory(Data("cd.xml"), _dir, "cd.xml", new NullProcessProgress());
             Assert.True(result.Result);
             Assert.Equal(".pdf", Path.GetExtension(result.FilePath));
-            string text = PdfText(result.FilePath);
+            string text = PdfText.Read(result.FilePath);
             Assert.Contains("Форма по КНД 1110025", text);
             Assert.Contains("РОМАШКА", text.Replace(" ", string.Empty));
         }

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
 using XmlToPdf;
 using Xunit;
 
@@ -40,7 +38,7 @@ namespace Tests
                 });
                 Assert.True(ok, string.Join("; ", errors));
 
-                var text = PdfText(pdf);
+                var text = PdfText.Read(pdf, true);
                 // 12 pages of the main file, then 4 + 4 + 7 + 7 + 4 + 4 + 2 of books 8, 8.1, 9, 9.1, 10, 11, 12
                 Assert.Equal(44, text.Split('\f').Length - 1);
                 Assert.Matches(@"На\s+44\s+страницах", text);
@@ -55,22 +53,6 @@ namespace Tests
             finally
             {
                 Directory.Delete(outDir, true);
-            }
-        }
-
-        private static string PdfText(string pdf)
-        {
-            var info = new ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -")
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                StandardOutputEncoding = Encoding.UTF8
-            };
-            using (var process = Process.Start(info))
-            {
-                var text = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return text;
             }
         }
     }

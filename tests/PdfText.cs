@@ -9,9 +9,9 @@ namespace Tests
     /// </summary>
     static class PdfText
     {
-        public static string Read(string pdfPath)
+        public static string Read(string pdfPath, bool layout = false)
         {
-            return Run("pdftotext", "\"" + pdfPath + "\" -");
+            return Run("pdftotext", (layout ? "-layout \"" : "\"") + pdfPath + "\" -");
         }
 
         public static int Pages(string pdfPath)
