@@ -793,7 +793,8 @@ namespace XmlToPdf
 
             addText(sectionPage, 20, 554, "Адрес места жительства за пределами Российской Федерации", globalParams.BoldTextStyle);
             addText(sectionPage, 400, 550, new[] { "Код страны по классификатору", "ОКСМ (цифровой)" }, globalParams.NormalTextStyle);
-            addFormTable(ref sectionPage, tableParams: globalParams.TableParams, left: 538, top: 552, length: 3);
+            addFormTable(ref sectionPage, tableParams: globalParams.TableParams, left: 538, top: 552, length: 3,
+                data: controlledDeal.Document.Payer.FlInfo != null && controlledDeal.Document.Payer.FlInfo.FlData != null && controlledDeal.Document.Payer.FlInfo.FlData.ForeignAddress != null ? controlledDeal.Document.Payer.FlInfo.FlData.ForeignAddress.OKSM : null);
             lines = controlledDeal.Document.Payer.FlInfo != null && controlledDeal.Document.Payer.FlInfo.FlData != null && controlledDeal.Document.Payer.FlInfo.FlData.ForeignAddress != null
                 ? splitLines(controlledDeal.Document.Payer.FlInfo.FlData.ForeignAddress.Address, 40, 4)
                 : new List<string>
@@ -1135,7 +1136,7 @@ namespace XmlToPdf
                 addFormTable(ref sectionPage, tableParams: globalParams.TableParams, left: 38, top: 325, length: 38, data: lines[2]);
             }
             else
-                addFormSingle(sectionPage, globalParams.TableParams, 38, 285, 38 * 14, 55);
+                addFormSingle(sectionPage, globalParams.TableParams, 38, 285, 38 * 14, 55, controlledDealSubjectData.DogNumber);
 
             addText(sectionPage, 38, 345, "Дата договора", globalParams.NormalTextStyle);
             addText(sectionPage, 20, 359, "065", globalParams.NormalTextStyle);
@@ -1598,7 +1599,7 @@ namespace XmlToPdf
 
                         if (String.IsNullOrWhiteSpace(controlledDeal.Document.Payer.FlInfo.FlData.Status))
                         {
-                            if (controlledDeal.Document.Payer.FlInfo.FlData.FlAddress == null ||
+                            if ((controlledDeal.Document.Payer.FlInfo.FlData.FlAddress == null ||
                                 String.IsNullOrWhiteSpace(controlledDeal.Document.Payer.FlInfo.FlData.FlAddress.AddressType) &&
                                 (controlledDeal.Document.Payer.FlInfo.FlData.FlAddress.Address == null || 
                                 (String.IsNullOrWhiteSpace(controlledDeal.Document.Payer.FlInfo.FlData.FlAddress.Address.Index) &&
@@ -1609,7 +1610,7 @@ namespace XmlToPdf
                                 String.IsNullOrWhiteSpace(controlledDeal.Document.Payer.FlInfo.FlData.FlAddress.Address.Street) && 
                                 String.IsNullOrWhiteSpace(controlledDeal.Document.Payer.FlInfo.FlData.FlAddress.Address.Building) &&
                                 String.IsNullOrWhiteSpace(controlledDeal.Document.Payer.FlInfo.FlData.FlAddress.Address.Housing) &&
-                                String.IsNullOrWhiteSpace(controlledDeal.Document.Payer.FlInfo.FlData.FlAddress.Address.Apartment)))
+                                String.IsNullOrWhiteSpace(controlledDeal.Document.Payer.FlInfo.FlData.FlAddress.Address.Apartment))))
                                 && null == controlledDeal.Document.Payer.FlInfo.FlData.ForeignAddress)
                             {
                                 return true;
