@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using XmlToPdf;
 using Xunit;
@@ -34,19 +32,8 @@ namespace Tests
         /// </summary>
         private static string[] Pages(string pdf)
         {
-            var info = new ProcessStartInfo("pdftotext", "\"" + pdf + "\" -")
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                StandardOutputEncoding = Encoding.UTF8
-            };
-            using (var process = Process.Start(info))
-            {
-                var text = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                var pages = Regex.Replace(text, @"[ \n]", "").Split('\f');
-                return pages.Take(pages.Length - 1).ToArray();
-            }
+            var pages = Regex.Replace(PdfText.Read(pdf), @"[ \n]", "").Split('\f');
+            return pages.Take(pages.Length - 1).ToArray();
         }
 
         private string[] Render(string sample, int pagesPerPdf, bool blankPages)
