@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
 using XmlToPdf;
 using Xunit;
 
@@ -45,7 +43,7 @@ namespace Tests
                 });
 
                 Assert.True(ok, string.Join("; ", errors));
-                var text = PdfText(Assert.Single(outputs));
+                var text = PdfText.Read(Assert.Single(outputs));
                 // pdftotext ends every page with a form feed
                 Assert.Equal(42, text.Count(c => c == '\f'));
                 // title page, sections 1-7 with the lists of section 3, then books 8, 8.1, 9, 9.1, 10, 11, 12
@@ -58,22 +56,6 @@ namespace Tests
             finally
             {
                 Directory.Delete(outDir, true);
-            }
-        }
-
-        static string PdfText(string pdf)
-        {
-            var info = new ProcessStartInfo("pdftotext", "\"" + pdf + "\" -")
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                StandardOutputEncoding = Encoding.UTF8
-            };
-            using (var process = Process.Start(info))
-            {
-                var text = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return text;
             }
         }
     }
