@@ -31,20 +31,24 @@ namespace Tests
                 Assert.Contains(value, text);
         }
     
-        static ConvertParams Params(GetNextOutputStream nextOutputStream, int pagesPerPdf, bool newLayout, List<string> errors)
+        internal static ConvertParams Params(string folder, string version, GetNextOutputStream nextOutputStream, int pagesPerPdf, bool newLayout, bool blankPages, List<string> errors)
         {
-            var folder = Path.GetDirectoryName(MainFile);
             return new ConvertParams
             {
-                SourceFiles = Directory.GetFiles(folder).Select(file => (ISourceFile)new SourceFile(file)).ToList(),
+                SourceFiles = Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", folder)).Select(file => (ISourceFile)new SourceFile(file)).ToList(),
                 Progress = (step, steps) => { },
                 NextOutputStream = nextOutputStream,
                 PagesPerPdf = pagesPerPdf,
                 ProgressFiles = (step, steps) => { },
                 ReportError = errors.Add,
-                Options = new Dictionary<string, string> { { "blankPages", "False" }, { "onlyFirstSection", "False" }, { "fc_new_vis_nds", newLayout.ToString() }, { "fc_format_version", "5.04" } },
+                Options = new Dictionary<string, string> { { "blankPages", blankPages.ToString() }, { "onlyFirstSection", "False" }, { "fc_new_vis_nds", newLayout.ToString() }, { "fc_format_version", version } },
                 SignParams = new Dictionary<string, string>()
             };
+        }
+
+        static ConvertParams Params(GetNextOutputStream nextOutputStream, int pagesPerPdf, bool newLayout, List<string> errors)
+        {
+            return Params("nds504", "5.04", nextOutputStream, pagesPerPdf, newLayout, false, errors);
         }
 
         [Fact]

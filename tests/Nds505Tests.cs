@@ -12,48 +12,21 @@ namespace Tests
         [Fact]
         public void MainFileAndBooksRender()
         {
-            var dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "nds505");
-            var outDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(outDir);
-            var pdf = Path.Combine(outDir, "nds505.pdf");
+            var pdf = Path.Combine(PdfText.TempDirectory(), "nds505.pdf");
             var errors = new List<string>();
-            try
-            {
-                var ok = new Nds2015().Convert(new ConvertParams
-                {
-                    SourceFiles = Directory.GetFiles(dir).Select(f => (ISourceFile)new SourceFile(f)).ToList(),
-                    Progress = (step, total) => { },
-                    NextOutputStream = (page, limit, fileNumber, totalFiles) => File.Create(pdf),
-                    PagesPerPdf = 1000,
-                    ProgressFiles = (step, total) => { },
-                    ReportError = errors.Add,
-                    Options = new Dictionary<string, string>
-                    {
-                        { "blankPages", "True" },
-                        { "onlyFirstSection", "False" },
-                        { "fc_new_vis_nds", "False" },
-                        { "fc_format_version", "5.05" }
-                    },
-                    SignParams = new Dictionary<string, string>()
-                });
-                Assert.True(ok, string.Join("; ", errors));
+            Assert.True(new Nds2015().Convert(Nds504Tests.Params("nds505", "5.05", (page, limit, fileNumber, totalFiles) => File.Create(pdf), 1000, false, true, errors)), string.Join("; ", errors));
 
-                var text = PdfText.Read(pdf, true);
-                // 12 pages of the main file, then 4 + 4 + 7 + 7 + 4 + 4 + 2 of books 8, 8.1, 9, 9.1, 10, 11, 12
-                Assert.Equal(44, text.Split('\f').Length - 1);
-                Assert.Matches(@"На\s+44\s+страницах", text);
-                Assert.All(new[]
-                {
-                    "ООО РОМАШКА", "ДОВЕРЕННОСТЬ 15", "18210301000011000110", "ООО ВАСИЛЕК", "ПЕТРОВИЧ", "131400", "104100",
-                    "СКЛАД", "770501001", "1010402", "1010410", "1010426", "1010801",
-                    "П-102", "10130010/150116/0001234", "18540", "Д-202", "ПП8101", "Р-303", "Л-402",
-                    "ПП9101", "В-502", "С-512", "Г-602", "7722111111", "Н-702", "772500000009"
-                }, value => Assert.Contains(value, text));
-            }
-            finally
+            var text = PdfText.Read(pdf, true);
+            // 12 pages of the main file, then 4 + 4 + 7 + 7 + 4 + 4 + 2 of books 8, 8.1, 9, 9.1, 10, 11, 12
+            Assert.Equal(44, text.Split('\f').Length - 1);
+            Assert.Matches(@"На\s+44\s+страницах", text);
+            Assert.All(new[]
             {
-                Directory.Delete(outDir, true);
-            }
+                "ООО РОМАШКА", "ДОВЕРЕННОСТЬ 15", "18210301000011000110", "ООО ВАСИЛЕК", "ПЕТРОВИЧ", "131400", "104100",
+                "СКЛАД", "770501001", "1010402", "1010410", "1010426", "1010801",
+                "П-102", "10130010/150116/0001234", "18540", "Д-202", "ПП8101", "Р-303", "Л-402",
+                "ПП9101", "В-502", "С-512", "Г-602", "7722111111", "Н-702", "772500000009"
+            }, value => Assert.Contains(value, text));
         }
     }
 }
