@@ -95,14 +95,7 @@ namespace Infragistics.Documents.Reports
                     switch (item)
                     {
                         case TextItem text:
-                            var style = text.Style ?? DefaultStyle;
-                            var font = GetFont(style.Font);
-                            double y = text.Y;
-                            foreach (var line in Wrap(text.Content.ToString(), font, page.PageWidth))
-                            {
-                                DrawLine(g, line, font, style, text.X, y, page.PageWidth, Horizontal(text, null));
-                                y += font.GetHeight();
-                            }
+                            DrawText(g, text, text.X, text.Y, page.PageWidth, Horizontal(text, null));
                             break;
                         case ReportTable table:
                             DrawTable(g, table, table.X, table.Y, AllRows(table), 0);
@@ -344,14 +337,7 @@ namespace Infragistics.Documents.Reports
                 else
                 {
                     var text = (TextItem)cell.Content[i];
-                    var style = text.Style ?? DefaultStyle;
-                    var font = GetFont(style.Font);
-                    double lineY = top;
-                    foreach (var line in Wrap(text.Content.ToString(), font, width - 2 * paddingX))
-                    {
-                        DrawLine(g, line, font, style, x + paddingX, lineY, width - 2 * paddingX, Horizontal(text, cell.Alignment));
-                        lineY += font.GetHeight();
-                    }
+                    DrawText(g, text, x + paddingX, top, width - 2 * paddingX, Horizontal(text, cell.Alignment));
                 }
                 top += heights[i];
             }
@@ -452,6 +438,20 @@ namespace Infragistics.Documents.Reports
                     return 1;
                 default:
                     return 0;
+            }
+        }
+
+        /// <summary>
+        /// Draws the text's lines, wrapped to the width, from (x, y) down.
+        /// </summary>
+        private void DrawText(XGraphics g, TextItem text, double x, double y, double width, Alignment alignment)
+        {
+            var style = text.Style ?? DefaultStyle;
+            var font = GetFont(style.Font);
+            foreach (var line in Wrap(text.Content.ToString(), font, width))
+            {
+                DrawLine(g, line, font, style, x, y, width, alignment);
+                y += font.GetHeight();
             }
         }
 
