@@ -15,7 +15,7 @@ namespace Tests
             using (var zip = ZipWrapper.F.Create())
             {
                 zip.AddFile("поток.bin", new MemoryStream(new byte[] { 1, 2, 3 }));
-                zip.AddFile("строка.txt", "text");
+                zip.AddFile("строка.txt", "Итого к уплате");
                 zip.AddFile("bytes.bin", new byte[] { 4, 5 });
                 var saved = new MemoryStream();
                 zip.Save(saved);
@@ -27,7 +27,7 @@ namespace Tests
             using (var zip = ZipWrapper.F.Create(archive))
             {
                 Assert.Equal(new[] { "поток.bin", "строка.txt", "bytes.bin" }, zip.Select(item => item.FileName));
-                Assert.Equal("text", Encoding.ASCII.GetString(zip["строка.txt"].ExtractToBytes()));
+                Assert.Equal("Итого к уплате", new StreamReader(new MemoryStream(zip["строка.txt"].ExtractToBytes()), Encoding.Default).ReadToEnd());
             }
 
             using (var zip = ZipWrapper.F.Create(new MemoryStream(archive)))

@@ -219,7 +219,7 @@ namespace XmlToPdf
 
         ~Nds2015Report()
         {
-
+            _params.Dispose();
         }
 
         /// <summary>
