@@ -82,6 +82,7 @@ namespace XmlToPdf
             readerSettings.IgnoreWhitespace = true;
             readerSettings.IgnoreComments = true;
             readerSettings.IgnoreProcessingInstructions = true;
+            readerSettings.CloseInput = true;
             // The using block disposes the reader as soon as parsing ends, before the report
             // starts; after that only the object tree built from it is used.
             using (XmlReader reader = XmlReader.Create(validInput, readerSettings))
