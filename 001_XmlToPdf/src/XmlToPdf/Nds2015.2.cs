@@ -61,7 +61,9 @@ namespace XmlToPdf
             files.Add(sourceFile);
 
             var xmlSerializer = new XmlSerializer(typeof(NDS_1.Файл));
-            var mainDoc = (NDS_1.Файл)xmlSerializer.Deserialize(files[0].CreateContentStream());
+            NDS_1.Файл mainDoc;
+            using (var contentStream = files[0].CreateContentStream())
+                mainDoc = (NDS_1.Файл)xmlSerializer.Deserialize(contentStream);
             if (mainDoc.Документ == null || mainDoc.Документ.НДС == null)
             {
                 var convertParams = new ConvertParams { SourceFiles = files, Progress = progress, NextOutputStream = nextOutputStream, PagesPerPdf = pagesPerPdf, ProgressFiles = progressFiles, ReportError = reportError, Options = new Dictionary<string, string> { { "blankPages", blankPages.ToString() }, { "onlyFirstSection", onlyFirstSection.ToString() } } };
@@ -193,7 +195,9 @@ namespace XmlToPdf
                     return false;
 
                 var xmlSerializer = new XmlSerializer(typeof(NDS_1.Файл));
-                var mainDoc = (NDS_1.Файл)xmlSerializer.Deserialize(lnums[0].CreateContentStream());
+                NDS_1.Файл mainDoc;
+                using (var mainStream = lnums[0].CreateContentStream())
+                    mainDoc = (NDS_1.Файл)xmlSerializer.Deserialize(mainStream);
                 if (!report.CreateReport(mainDoc, ref _terminate))
                     return false;
 
