@@ -118,7 +118,9 @@ namespace XmlToPdf
                     // The main file is deserialized here only to read the names of the referenced
                     // files; the conversion itself reopens it through the source list.
                     var xmlSer = new XmlSerializer(typeof (NDS_1.Файл));
-                    var ndsInstance = (NDS_1.Файл) xmlSer.Deserialize(sourceFiles[0].CreateContentStream());
+                    NDS_1.Файл ndsInstance;
+                    using (var contentStream = sourceFiles[0].CreateContentStream())
+                        ndsInstance = (NDS_1.Файл) xmlSer.Deserialize(contentStream);
                     // With no Документ or НДС element there are no references to follow, so the
                     // main file is converted alone, with the caller's onlyFirstSection value.
                     if (ndsInstance.Документ == null || ndsInstance.Документ.НДС == null)
