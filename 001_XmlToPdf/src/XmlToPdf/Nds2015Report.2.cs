@@ -11,6 +11,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -187,9 +188,9 @@ namespace XmlToPdf
             {
                 _nds1 = nds1;
                 // _nds1 is stored first so that the later ProcSection calls can use it.
-                // DateTime.Parse uses the current culture, so ДатаДок must be in a form that
-                // culture accepts; a failed parse surfaces through the catch below.
-                _params.DocumentDate = DateTime.Parse(_nds1.Документ.ДатаДок);
+                // DateTime.Parse uses the ru-RU culture, so ДатаДок is read day first whatever the
+                // current culture; a failed parse surfaces through the catch below.
+                _params.DocumentDate = DateTime.Parse(_nds1.Документ.ДатаДок, CultureInfo.GetCultureInfo("ru-RU"));
 
                 #region Sections
 
@@ -465,6 +466,7 @@ namespace XmlToPdf
                     // whole file.
                     while (reader.ReadToFollowing("КнПокСтр"))
                     {
+                        if (terminate) { return false; }
                         // Every row counts 2 pages before its lists are looked at; a row with none
                         // of the lists counts exactly 2.
                         _params.TotalPages += 2;
@@ -531,6 +533,7 @@ namespace XmlToPdf
 
                     while (reader.ReadToFollowing("КнПокДЛСтр"))
                     {
+                        if (terminate) { return false; }
                         _params.TotalPages += 2;
 
                         var sale = (ФайлДокументКнигаПокупДЛКнПокДЛСтр) oSer.Deserialize(reader.ReadSubtree());
@@ -588,6 +591,7 @@ namespace XmlToPdf
 
                     while (reader.ReadToFollowing("КнПродСтр"))
                     {
+                        if (terminate) { return false; }
                         _params.TotalPages += 2;
 
                         var sale = (ФайлДокументКнигаПродКнПродСтр) oSer.Deserialize(reader.ReadSubtree());
@@ -643,6 +647,7 @@ namespace XmlToPdf
 
                     while (reader.ReadToFollowing("КнПродДЛСтр"))
                     {
+                        if (terminate) { return false; }
                         _params.TotalPages += 3;
 
                         var sale = (ФайлДокументКнигаПродДЛКнПродДЛСтр) oSer.Deserialize(reader.ReadSubtree());
@@ -688,6 +693,7 @@ namespace XmlToPdf
                 {
                     while (reader.ReadToFollowing("ЖУчВыстСчФСтр"))
                     {
+                        if (terminate) { return false; }
                         _params.TotalPages += 1;
 
                         // ReadToDescendant only searches inside the current row. If it finds
@@ -725,6 +731,7 @@ namespace XmlToPdf
                 {
                     while (reader.ReadToFollowing("ЖУчПолучСчФСтр"))
                     {
+                        if (terminate) { return false; }
                         _params.TotalPages += 2;
                     }
                 }
@@ -750,6 +757,7 @@ namespace XmlToPdf
                 {
                     while (reader.ReadToFollowing("ВыстСчФ_173.5"))
                     {
+                        if (terminate) { return false; }
                         _params.TotalPages += 1;
                     }
                 }
@@ -862,6 +870,7 @@ namespace XmlToPdf
                     // with iFirst false and bIsLast true before the loop ends.
                     while (true)
                     {
+                        if (terminate) { return false; }
                         section.ProcSection(_nds1, _section, oItem, pr8, nk, nds, iFirst);
                         section.ProcSection2(_nds1, _section, oItem, pr8, nk, nds, bIsLast);
                         iFirst = false;
@@ -948,6 +957,7 @@ namespace XmlToPdf
 
                     while (true)
                     {
+                        if (terminate) { return false; }
                         section.ProcSection(_nds1, _section, oItem, pr81, nk, nds, nds81, iFirst);
                         section.ProcSection2(_nds1, _section, oItem, pr81, nk, nds, nds81, bIsLast);
                         iFirst = false;
@@ -1019,6 +1029,7 @@ namespace XmlToPdf
                     // ifirst is true only for the first row drawn.
                     while (reader.ReadToFollowing("КнПродСтр"))
                     {
+                        if (terminate) { return false; }
                         item = (ФайлДокументКнигаПродКнПродСтр) ser.Deserialize(reader.ReadSubtree());
 
                         section.ProcSection(_nds1, _section, item, pr9, nk,
@@ -1092,6 +1103,7 @@ namespace XmlToPdf
 
                     while (reader.ReadToFollowing("КнПродДЛСтр"))
                     {
+                        if (terminate) { return false; }
                         item = (ФайлДокументКнигаПродДЛКнПродДЛСтр) ser.Deserialize(reader.ReadSubtree());
 
                         section.ProcSection(_nds1, _section, item, pr9, nk,
@@ -1155,6 +1167,7 @@ namespace XmlToPdf
 
                     while (reader.ReadToFollowing("ЖУчВыстСчФСтр"))
                     {
+                        if (terminate) { return false; }
                         var item = (ФайлДокументЖУчВыстСчФСтр) ser.Deserialize(reader.ReadSubtree());
                         section.ProcSection(_nds1, _section, item, prDoc, nomKor, ifirst);
                         section.ProcSection2(_nds1, _section, item);
@@ -1199,6 +1212,7 @@ namespace XmlToPdf
                     // With no rows the loop body never runs and the section draws nothing.
                     while (reader.ReadToFollowing("ЖУчПолучСчФСтр"))
                     {
+                        if (terminate) { return false; }
                         var item = (ФайлДокументЖУчПолучСчФСтр)ser.Deserialize(reader.ReadSubtree());
 
                         section.ProcSection(_nds1, _section, item, prDoc, nomKor, ifirst);
@@ -1246,6 +1260,7 @@ namespace XmlToPdf
 
                     while (reader.ReadToFollowing("ВыстСчФ_173.5"))
                     {
+                        if (terminate) { return false; }
                         var item = (ФайлДокументВыстСчФ_1735)ser.Deserialize(reader.ReadSubtree());
 
                         section.ProcSection(_nds1, _section, item, prDoc, nomKor, ifirst);
