@@ -32,6 +32,7 @@ using Table = Infragistics.Documents.Reports.Report.Table.Table;
 using TextAlignment = Infragistics.Documents.Reports.Report.TextAlignment;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -243,8 +244,8 @@ namespace XmlToPdf
                     (procFirstSection || _params.isNewVisNds))
                 {
                     var serializer = new System.Xml.Serialization.XmlSerializer(typeof(NDS_1.Файл));
-                    Stream stream = sortedSourceFiles[0].CreateContentStream();
-                    document = (NDS_1.Файл)serializer.Deserialize(stream);
+                    using (Stream stream = sortedSourceFiles[0].CreateContentStream())
+                        document = (NDS_1.Файл)serializer.Deserialize(stream);
                 }
                 else
                 {
@@ -271,7 +272,7 @@ namespace XmlToPdf
                 _params.DocumentDate = null;
                 DateTime tempDt;
                 if (DateTime.TryParse(Helper.GetPropValue<string>(document, "Документ.ДатаДок"),
-                                      out tempDt))
+                                      CultureInfo.GetCultureInfo("ru-RU"), DateTimeStyles.None, out tempDt))
                 {
                     _params.DocumentDate = tempDt;
                 }
@@ -369,8 +370,8 @@ namespace XmlToPdf
                 if (sortedSourceFiles[0] != null && (procFirstSection || _params.isNewVisNds))
                 {
                     var serializer = new System.Xml.Serialization.XmlSerializer(typeof(NDS_1_505.Файл));
-                    Stream stream = sortedSourceFiles[0].CreateContentStream();
-                    document = (NDS_1_505.Файл)serializer.Deserialize(stream);
+                    using (Stream stream = sortedSourceFiles[0].CreateContentStream())
+                        document = (NDS_1_505.Файл)serializer.Deserialize(stream);
                 }
                 else
                 {
@@ -393,7 +394,7 @@ namespace XmlToPdf
                 _params.DocumentDate = null;
                 DateTime tempDt;
                 if (DateTime.TryParse(Helper.GetPropValue<string>(document, "Документ.ДатаДок"),
-                                      out tempDt))
+                                      CultureInfo.GetCultureInfo("ru-RU"), DateTimeStyles.None, out tempDt))
                 {
                     _params.DocumentDate = tempDt;
                 }
@@ -478,8 +479,8 @@ namespace XmlToPdf
                 if (sortedSourceFiles[0] != null && (procFirstSection || _params.isNewVisNds))
                 {
                     var serializer = new System.Xml.Serialization.XmlSerializer(typeof(NDS_1_506.Файл));
-                    Stream stream = sortedSourceFiles[0].CreateContentStream();
-                    document = (NDS_1_506.Файл)serializer.Deserialize(stream);
+                    using (Stream stream = sortedSourceFiles[0].CreateContentStream())
+                        document = (NDS_1_506.Файл)serializer.Deserialize(stream);
                 }
                 else
                 {
@@ -502,7 +503,7 @@ namespace XmlToPdf
                 _params.DocumentDate = null;
                 DateTime tempDt;
                 if (DateTime.TryParse(Helper.GetPropValue<string>(document, "Документ.ДатаДок"),
-                                      out tempDt))
+                                      CultureInfo.GetCultureInfo("ru-RU"), DateTimeStyles.None, out tempDt))
                 {
                     _params.DocumentDate = tempDt;
                 }
