@@ -59,44 +59,49 @@ namespace XmlToPdf
 
             // With fewer than two sources nothing is written and no originals are deleted, but
             // converted temporaries are still removed below.
-            if (sourcePdfFilenames.Count > 1)
+            try
             {
-                using (var outputDocument = new PdfDocument())
+                if (sourcePdfFilenames.Count > 1)
                 {
-                    foreach (var fileName in sourcePdfFilenames)
+                    using (var outputDocument = new PdfDocument())
                     {
-                        using (var inputDocument = PdfReader.Open(fileName, PdfDocumentOpenMode.Import))
+                        foreach (var fileName in sourcePdfFilenames)
                         {
-                            for (int idx = 0; idx < inputDocument.PageCount; idx++)
-                                outputDocument.AddPage(inputDocument.Pages[idx]);
+                            using (var inputDocument = PdfReader.Open(fileName, PdfDocumentOpenMode.Import))
+                            {
+                                for (int idx = 0; idx < inputDocument.PageCount; idx++)
+                                    outputDocument.AddPage(inputDocument.Pages[idx]);
+                            }
                         }
-                    }
 
-                    outputDocument.Save(outFilename);
+                        outputDocument.Save(outFilename);
 
-                    if (isDeleteInputPDFs)
-                    {
-                        foreach (var filename in wholeHtmlFilenames)
+                        if (isDeleteInputPDFs)
                         {
-                            // Full paths are compared so that an input which is also the output
-                            // file survives the deletion.
-                            if (
-                                !Path.GetFullPath(filename)
-                                     .Equals(Path.GetFullPath(outFilename))
-                                )
-                                File.Delete(filename);
+                            foreach (var filename in wholeHtmlFilenames)
+                            {
+                                // Full paths are compared so that an input which is also the output
+                                // file survives the deletion.
+                                if (
+                                    !Path.GetFullPath(filename)
+                                         .Equals(Path.GetFullPath(outFilename))
+                                    )
+                                    File.Delete(filename);
+                            }
                         }
                     }
                 }
             }
-            
-            foreach (var filename in halfHtmlFilenames)
+            finally
             {
-                if (
-                    !Path.GetFullPath(filename)
-                         .Equals(Path.GetFullPath(outFilename))
-                    )
-                    File.Delete(filename);
+                foreach (var filename in halfHtmlFilenames)
+                {
+                    if (
+                        !Path.GetFullPath(filename)
+                             .Equals(Path.GetFullPath(outFilename))
+                        )
+                        File.Delete(filename);
+                }
             }
 
             return isSuccess;
