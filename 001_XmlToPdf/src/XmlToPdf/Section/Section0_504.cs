@@ -137,8 +137,11 @@ namespace XmlToPdf.Section
                     else
                     {
                         nazvNp = ((NDS_1.ФайлДокументСвНПНПФЛ)npul.Item).ФИО == null ? string.Empty : ((NDS_1.ФайлДокументСвНПНПФЛ)npul.Item).ФИО.Фамилия;
-                        nazvNp += " " + ((NDS_1.ФайлДокументСвНПНПФЛ)npul.Item).ФИО.Имя;
-                        nazvNp += " " + ((NDS_1.ФайлДокументСвНПНПФЛ)npul.Item).ФИО.Отчество;
+                        if (((NDS_1.ФайлДокументСвНПНПФЛ)npul.Item).ФИО != null)
+                        {
+                            nazvNp += " " + ((NDS_1.ФайлДокументСвНПНПФЛ)npul.Item).ФИО.Имя;
+                            nazvNp += " " + ((NDS_1.ФайлДокументСвНПНПФЛ)npul.Item).ФИО.Отчество;
+                        }
                     }
                 }
 
