@@ -22,12 +22,9 @@ namespace XmlToPdf.Section
         {
             try
             {
-                if (Params.BlankPages)
+                if (Params.BlankPages || !IsBlankSection())
                 {
-                    if (!IsBlankSection())
-                    {
-                        Params.TotalPages += 1;
-                    }
+                    Params.TotalPages += 1;
                 }
             }
             catch (Exception ex)
@@ -119,7 +116,7 @@ namespace XmlToPdf.Section
                 var positive = false;
                 try
                 {
-                    if (Convert.ToDouble(nds.Документ.НДС.СумУплНП.СумПУ_1731) >= 0)
+                    if (Convert.ToDouble(nds.Документ.НДС.СумУплНП.СумПУ_1731, CultureInfo.InvariantCulture) >= 0)
                     {
                         positive = true;
                     }
