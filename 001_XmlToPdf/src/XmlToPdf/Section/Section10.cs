@@ -15,7 +15,7 @@ namespace XmlToPdf.Section
 
         public void CountPages(Файл nds)
         {
-            if (Params.BlankPages && !IsBlankSection())
+            if (Params.BlankPages || !IsBlankSection())
                 Params.TotalPages += 1;
         }
 
@@ -143,7 +143,7 @@ namespace XmlToPdf.Section
                 AddFormTable(ref sectionPage, Params.TableParams, 472, 887, 4, dataKsf.Count() <= 2 ? string.Empty : (dataKsf[2] ?? string.Empty));
 
                 AddText(sectionPage, 19, 935, new[] { "Номер исправления корректировочного счета-", "фактуры" }, Params.NormalTextStyle);
-                AddText(sectionPage, 321, 941, "90", Params.NormalTextStyle);
+                AddText(sectionPage, 321, 941, "090", Params.NormalTextStyle);
                 AddFormTable(ref sectionPage, Params.TableParams, 358, 933, 3, Helper.GetPropValue<string>(page, "НомИспрКСчФ"));
 
                 var dataIzmKsf = Helper.GetPropValue<string>(page, "ДатаИспрКСчФ") == null ? new string[0] : Helper.GetPropValue<string>(page, "ДатаИспрКСчФ").Split(new[] { '.' });
