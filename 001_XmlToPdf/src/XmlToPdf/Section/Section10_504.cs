@@ -65,7 +65,7 @@ namespace XmlToPdf.Section
                         // ReadToDescendant looks only inside the current entry for the first
                         // СвПосрДеят, and ReadToNextSibling then finds the rest at the same level.
                         // An entry with three such records adds 1 + 3 = 4 pages. An entry with
-                        // none adds only its main page here.
+                        // none adds its main page and the one default continuation page.
                         if (xr.ReadToDescendant("СвПосрДеят"))
                         {
                             Params.TotalPages++;
@@ -73,6 +73,10 @@ namespace XmlToPdf.Section
                             {
                                 Params.TotalPages++;
                             }
+                        }
+                        else
+                        {
+                            Params.TotalPages++;
                         }
                     }
                 }
@@ -357,7 +361,7 @@ namespace XmlToPdf.Section
                 AddFormTable(ref pag, Params.TableParams, 472, 827, 4, dataCKF.Count() > 2 ? dataCKF[2] : (string)string.Empty);
 
                 AddText(pag, 19, 875, new[] { "Номер исправления корректировочного счета-", "фактуры" }, Params.NormalTextStyle);
-                AddText(pag, 321, 881, "90", Params.NormalTextStyle);
+                AddText(pag, 321, 881, "090", Params.NormalTextStyle);
                 AddFormTable(ref pag, Params.TableParams, 358, 873, 3, Helper.GetPropValue<string>(page, "НомИспрКСчФ"));
 
                 var dataIsprKCF = Helper.GetPropValue<string>(page, "ДатаИспрКСчФ") == null ? new string[] { } : Helper.GetPropValue<string>(page, "ДатаИспрКСчФ").Split('.');
