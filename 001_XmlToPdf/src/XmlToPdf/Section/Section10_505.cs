@@ -43,8 +43,8 @@ namespace XmlToPdf.Section
 
         /// <summary>
         /// Adds to Params.TotalPages the number of pages MakePdf is expected to draw. That is one
-        /// per journal entry element plus one per seller invoice record inside it, or a single page
-        /// when the section has no entries at all. The nds argument is not read here.
+        /// per journal entry element plus one per seller invoice record inside it (at least one),
+        /// or a single page when the section has no entries at all. The nds argument is not read here.
         /// </summary>
         public override bool CountPages(Файл nds, ref bool terminate)
         {
@@ -77,6 +77,11 @@ namespace XmlToPdf.Section
                             {
                                 Params.TotalPages++;
                             }
+                        }
+                        else
+                        {
+                            // ProcSection2 still draws one continuation page with no records.
+                            Params.TotalPages++;
                         }
                     }
                 }
