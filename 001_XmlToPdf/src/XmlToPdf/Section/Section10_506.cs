@@ -64,6 +64,11 @@ namespace XmlToPdf.Section
                                 Params.TotalPages++;
                             }
                         }
+                        else
+                        {
+                            // An entry without seller records still gets one blank continuation page.
+                            Params.TotalPages++;
+                        }
                     }
                 }
 
