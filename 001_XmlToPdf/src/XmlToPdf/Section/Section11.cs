@@ -29,7 +29,7 @@ namespace XmlToPdf.Section
     // ReSharper disable once InconsistentNaming
     public void CountPages(NDS_1.Файл nds)
     {
-      if (Params.BlankPages && !IsBlankSection())
+      if (Params.BlankPages || !IsBlankSection())
       {
         Params.TotalPages++;
       }
