@@ -102,6 +102,24 @@ namespace XmlToPdf.Helpers
             }
         }
 
+        private static readonly Dictionary<string, XmlSerializer> Serializers = new Dictionary<string, XmlSerializer>();
+
+        /// <summary>
+        /// An XmlSerializer built with a root override generates a new assembly that is never
+        /// unloaded, so one is kept for each type and root element and reused.
+        /// </summary>
+        public static XmlSerializer GetSerializer(Type type, XmlRootAttribute root)
+        {
+            lock (Serializers)
+            {
+                XmlSerializer serializer;
+                var key = type.FullName + "/" + root.ElementName;
+                if (!Serializers.TryGetValue(key, out serializer))
+                    Serializers[key] = serializer = new XmlSerializer(type, root);
+                return serializer;
+            }
+        }
+
         /// <summary>
         /// The values run from 0 to 7 in the declared order.
         /// </summary>

@@ -107,7 +107,7 @@ namespace XmlToPdf.Section
             ElementName = "ЖУчПолучСчФСтр",
             IsNullable = true
           };
-          var serializer = new XmlSerializer(typeof(ФайлДокументЖУчПолучСчФСтр), xmlRoot);
+          var serializer = Helper.GetSerializer(typeof(ФайлДокументЖУчПолучСчФСтр), xmlRoot);
 
           // Attributes come from the first Документ element only and are reused on every page. If
           // no such element exists, the reader reaches the end, GetAttribute gives null for both,
