@@ -33,7 +33,7 @@ namespace XmlToPdf.Section
 
     public void CountPages(Файл nds)
     {
-      if (Params.BlankPages && !IsBlankSection())
+      if (Params.BlankPages || !IsBlankSection())
       {
         Params.TotalPages += 1;
       }
