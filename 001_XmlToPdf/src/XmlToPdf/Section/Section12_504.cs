@@ -91,7 +91,7 @@ namespace XmlToPdf.Section
                             IsNullable = true
                         };
                     
-                    var serializer = new XmlSerializer(typeof(ФайлДокументВыстСчФ_1735), xmlroot);
+                    var serializer = Helper.GetSerializer(typeof(ФайлДокументВыстСчФ_1735), xmlroot);
                     // The attributes are read once, from the first `Документ` element before any
                     // invoice. If that element is missing, the reader is at end of file and both
                     // values are null.
