@@ -23,18 +23,15 @@ namespace XmlToPdf.Section
         {
             try
             {
-                if (Params.BlankPages)
+                if (Params.BlankPages || !IsBlankSection())
                 {
-                    if (!IsBlankSection())
+                    if (nds.Документ.НДС != null && nds.Документ.НДС.СумУплНА != null)
                     {
-                        if (nds.Документ.НДС != null && nds.Документ.НДС.СумУплНА != null)
-                        {
-                            Params.TotalPages += nds.Документ.НДС.СумУплНА.Count();
-                        }
-                        else
-                        {
-                            Params.TotalPages += 1;
-                        }
+                        Params.TotalPages += nds.Документ.НДС.СумУплНА.Count();
+                    }
+                    else
+                    {
+                        Params.TotalPages += 1;
                     }
                 }
             }
