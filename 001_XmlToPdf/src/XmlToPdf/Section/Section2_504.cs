@@ -22,24 +22,24 @@ namespace XmlToPdf.Section
         #region Public Methods
 
         /// <summary>
-        /// Adds to Params.TotalPages only when Params.BlankPages is set and IsBlankSection()
+        /// Adds to Params.TotalPages when Params.BlankPages is set or IsBlankSection()
         /// returns false; otherwise the total is left unchanged.
         /// </summary>
         public override bool CountPages(Файл nds, ref bool terminate)
         {
             try
             {
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     // Counts one page per СумУплНА entry, matching the loop in MakePdf; for
                     // example, three entries add 3 to TotalPages.
-                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУплНА != null)
+                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУплНА != null && nds.Документ.НДС.СумУплНА.Any())
                     {
                         Params.TotalPages += nds.Документ.НДС.СумУплНА.Count();
                     }
                     else
                     {
-                        // With no СумУплНА collection, MakePdf still draws one page with blank
+                        // With no СумУплНА entries, MakePdf still draws one page with blank
                         // values, so one page is counted for it.
                         Params.TotalPages++;
                     }
