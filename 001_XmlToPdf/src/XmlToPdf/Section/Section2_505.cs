@@ -48,14 +48,14 @@ namespace XmlToPdf.Section
         {
             try
             {
-                // Pages are counted only when Params.BlankPages is set and the section is not
+                // Pages are counted when Params.BlankPages is set or the section is not
                 // blank, the same condition section 1 uses.
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
-                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУплНА != null)
+                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУплНА != null && nds.Документ.НДС.СумУплНА.Any())
                     {
                         // One page is counted per СумУплНА entry, e.g. three entries add 3 to
-                        // TotalPages. When the list is absent, a single page is counted for the
+                        // TotalPages. When the list is absent or empty, a single page is counted for the
                         // empty form.
                         Params.TotalPages += nds.Документ.НДС.СумУплНА.Count();
                     }
