@@ -27,8 +27,8 @@ namespace XmlToPdf.Section
         }
 
         /// <summary>
-        /// Adds this section's page count to Params.TotalPages, but only when Params.BlankPages is
-        /// set and IsBlankSection() is false; otherwise the total is left untouched. With three
+        /// Adds this section's page count to Params.TotalPages when Params.BlankPages is
+        /// set or IsBlankSection() is false; otherwise the total is left untouched. With three
         /// records in СумУплНА, the total grows by 3. When any link in the Документ.НДС.СумУплНА
         /// chain is null, it grows by 1, matching the single page MakePdf draws in that case. It
         /// always returns true unless an exception is rethrown.
@@ -37,9 +37,9 @@ namespace XmlToPdf.Section
         {
             try
             {
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
-                    if ((nds.Документ != null) && (nds.Документ.НДС != null) && (nds.Документ.НДС.СумУплНА != null))
+                    if ((nds.Документ != null) && (nds.Документ.НДС != null) && (nds.Документ.НДС.СумУплНА != null) && (nds.Документ.НДС.СумУплНА.Count() > 0))
                         Params.TotalPages += nds.Документ.НДС.СумУплНА.Count();
                     else
                         Params.TotalPages++;
