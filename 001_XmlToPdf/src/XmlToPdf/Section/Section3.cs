@@ -26,7 +26,7 @@ namespace XmlToPdf.Section
             try
             {
                 // Для пустых страниц
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     // 1 страница
                     Params.TotalPages += 1;
@@ -607,7 +607,7 @@ namespace XmlToPdf.Section
                     node = new[] { new ФайлДокументНДССумУпл164СведНалГодИ() };
                 }
 
-                for (var i = 0; i <= node.Count(); i++)
+                for (var i = 0; i < node.Count(); i++)
                 {
                     var page = PdfSection.AddPage();
                     page.Height = Params.PageHeight;
