@@ -44,20 +44,20 @@ namespace XmlToPdf.Section
         /// </summary>
         public override bool CountPages(global::NDS_1.Файл nds, ref bool terminate)
         {
-            // Pages are added only when Params.BlankPages is true and IsBlankSection returns
+            // Pages are added when Params.BlankPages is true or IsBlankSection returns
             // false; otherwise the counter is left untouched and true is still returned.
             try
             {
                 // ReSharper disable once InvertIf
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     // One page for the main sheet rendered by ProcSection.
                     Params.TotalPages++;
 
                     // Appendix 1 gets one page per СумВосУпл entry, as MakePdf calls ProcSection1
-                    // once per entry; when any link of the chain is null, a single blank appendix
-                    // page is counted instead.
-                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУпл164 != null && nds.Документ.НДС.СумУпл164.СумВосУпл != null)
+                    // once per entry; when any link of the chain is null or the array is empty, a
+                    // single blank appendix page is counted instead.
+                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУпл164 != null && nds.Документ.НДС.СумУпл164.СумВосУпл != null && nds.Документ.НДС.СумУпл164.СумВосУпл.Any())
                         Params.TotalPages += nds.Документ.НДС.СумУпл164.СумВосУпл.Count();
                     else
                         Params.TotalPages++;
@@ -65,8 +65,8 @@ namespace XmlToPdf.Section
                     // Appendix 2 holds 23 rows per page, so the entry count is divided by 23 and
                     // rounded up: 23 entries give 1 page, 24 give 2, 47 give 3. The double cast is
                     // needed because integer division would truncate before Math.Ceiling. When the
-                    // chain is null, one blank page is counted.
-                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУпл164 != null && nds.Документ.НДС.СумУпл164.СумВычИн != null)
+                    // chain is null or the array is empty, one blank page is counted.
+                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУпл164 != null && nds.Документ.НДС.СумУпл164.СумВычИн != null && nds.Документ.НДС.СумУпл164.СумВычИн.Any())
                         Params.TotalPages += (int)Math.Ceiling((double)nds.Документ.НДС.СумУпл164.СумВычИн.Count() / 23);
                     else
                         Params.TotalPages++;
