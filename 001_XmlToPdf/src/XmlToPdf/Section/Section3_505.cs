@@ -36,31 +36,32 @@ namespace XmlToPdf.Section
         { }
         /// <summary>
         /// Adds this section's page total to Params.TotalPages without drawing anything. It changes
-        /// the total only when Params.BlankPages is set and IsBlankSection returns false; otherwise
+        /// the total when Params.BlankPages is set or IsBlankSection returns false; otherwise
         /// the total is left as it was. The terminate flag is neither read nor changed here.
         /// </summary>
         public override bool CountPages(Файл nds, ref bool terminate)
         {
             try
             {
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     // The two fixed pages drawn by ProcSection01: the tax computation page and the
                     // deductions page.
                     Params.TotalPages++;
                     Params.TotalPages++;
                     // Appendix 1 takes one page per СумВосУпл entry, because ProcSection2 is
-                    // called once per entry; a null collection still gets one page, matching the
-                    // call with a null node in MakePdf.
-                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУпл164 != null && nds.Документ.НДС.СумУпл164.СумВосУпл != null)
+                    // called once per entry; a null or empty collection still gets one page,
+                    // matching the call with a null node in MakePdf.
+                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУпл164 != null && nds.Документ.НДС.СумУпл164.СумВосУпл != null && nds.Документ.НДС.СумУпл164.СумВосУпл.Any())
                         Params.TotalPages += nds.Документ.НДС.СумУпл164.СумВосУпл.Count();
                     else
                         Params.TotalPages++;
                     // Appendix 2 holds 23 rows per page, so the page count is the entry count
                     // divided by 23, rounded up. Example: 24 entries give 24.0 / 23 ≈ 1.04, and
                     // Ceiling gives 2 pages. The cast to double matters: integer division would
-                    // yield 1 and lose the second page. A null collection counts as one page.
-                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУпл164 != null && nds.Документ.НДС.СумУпл164.СумВычИн != null)
+                    // yield 1 and lose the second page. A null or empty collection counts as one
+                    // page.
+                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУпл164 != null && nds.Документ.НДС.СумУпл164.СумВычИн != null && nds.Документ.НДС.СумУпл164.СумВычИн.Any())
                         Params.TotalPages += (int)Math.Ceiling((double)nds.Документ.НДС.СумУпл164.СумВычИн.Count() / 23);
                     else
                         Params.TotalPages++;
