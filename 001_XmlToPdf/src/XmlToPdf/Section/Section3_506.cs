@@ -41,9 +41,9 @@ namespace XmlToPdf.Section
         {
             try
             {
-                // When BlankPages is off, or IsBlankSection reports true, the total is left
+                // When BlankPages is off and IsBlankSection reports true, the total is left
                 // unchanged.
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     // The two main pages drawn by ProcSection01 are always counted once the
                     // condition above holds.
@@ -52,7 +52,7 @@ namespace XmlToPdf.Section
 
                     // Annex 1 takes one page per fixed-asset entry. When the list is null, MakePdf
                     // still draws one blank annex 1 page, so one page is counted for it.
-                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУпл164 != null && nds.Документ.НДС.СумУпл164.СумВосУпл != null)
+                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУпл164 != null && nds.Документ.НДС.СумУпл164.СумВосУпл != null && nds.Документ.НДС.СумУпл164.СумВосУпл.Any())
                         Params.TotalPages += nds.Документ.НДС.СумУпл164.СумВосУпл.Count(); 
                     else Params.TotalPages++;
 
@@ -60,7 +60,7 @@ namespace XmlToPdf.Section
                     // floating point and rounded up. 23 rows give 1 page, 24 give ceil(1.04) = 2,
                     // 46 give 2 and 47 give 3. The 23 must match the row loop in ProcSection3; a
                     // null list again counts the one blank page.
-                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУпл164 != null && nds.Документ.НДС.СумУпл164.СумВычИн != null)
+                    if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.СумУпл164 != null && nds.Документ.НДС.СумУпл164.СумВычИн != null && nds.Документ.НДС.СумУпл164.СумВычИн.Any())
                         Params.TotalPages += (int) Math.Ceiling(nds.Документ.НДС.СумУпл164.СумВычИн.Count()/23.0);
                     else Params.TotalPages++;
                     //--------------------------
