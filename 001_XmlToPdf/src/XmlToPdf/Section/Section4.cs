@@ -17,11 +17,11 @@ namespace XmlToPdf.Section
         {
             try
             {
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     if (nds.Документ.НДС != null && nds.Документ.НДС.НалПодтв0 != null && nds.Документ.НДС.НалПодтв0.СумОпер4 != null)
                     {
-                        Params.TotalPages += (int)Math.Ceiling(nds.Документ.НДС.НалПодтв0.СумОпер4.Count() / 4.0);
+                        Params.TotalPages += Math.Max(1, (int)Math.Ceiling(nds.Документ.НДС.НалПодтв0.СумОпер4.Count() / 4.0));
                     }
                     else
                     {
