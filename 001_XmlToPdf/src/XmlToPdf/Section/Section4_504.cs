@@ -50,16 +50,16 @@ namespace XmlToPdf.Section
         {
             try
             {
-                // Pages are counted only when blank pages are enabled and the section is not
+                // Pages are counted when blank pages are enabled or the section is not
                 // blank; in every other case TotalPages is left unchanged.
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.НалПодтв0 != null && nds.Документ.НДС.НалПодтв0.СумОпер4 != null)
                     {
                         // Four operation blocks fit on one page, so 5 entries give ceil(5 / 4.0) =
-                        // 2 pages and 8 entries give exactly 2; a present but empty list adds
-                        // ceil(0) = 0.
-                        Params.TotalPages += (int)Math.Ceiling(nds.Документ.НДС.НалПодтв0.СумОпер4.Count() / 4.0);
+                        // 2 pages and 8 entries give exactly 2; a present but empty list still
+                        // adds one page.
+                        Params.TotalPages += Math.Max(1, (int)Math.Ceiling(nds.Документ.НДС.НалПодтв0.СумОпер4.Count() / 4.0));
                     }
                     else
                     {
