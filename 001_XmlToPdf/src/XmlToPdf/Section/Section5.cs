@@ -17,7 +17,7 @@ namespace XmlToPdf.Section
 		{
 			try
 			{ 
-				if (Params.BlankPages && !IsBlankSection())
+				if (Params.BlankPages || !IsBlankSection())
 				{
 					if (nds.Документ.НДС != null && nds.Документ.НДС.НалВычПред0 != null && nds.Документ.НДС.НалВычПред0.СумПер != null)
 					{
