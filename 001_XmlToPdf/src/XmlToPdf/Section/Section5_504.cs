@@ -25,32 +25,30 @@ namespace XmlToPdf.Section
         }
 
         /// <summary>
-        /// Changes Params.TotalPages only when Params.BlankPages is set and IsBlankSection() is
+        /// Changes Params.TotalPages when Params.BlankPages is set or IsBlankSection() is
         /// false; in every other case it leaves the total as it is and still returns true.
         /// </summary>
         public override bool CountPages(NDS_1.Файл nds, ref bool terminate)
         {
             try
             {
-                if (Params.BlankPages)
+                if (Params.BlankPages || !IsBlankSection())
                 {
-                    if (!IsBlankSection())
+                    // With no period data, one page is counted, matching the single empty page
+                    // that MakePdf draws in that case.
+                    if (nds.Документ == null || nds.Документ.НДС == null || nds.Документ.НДС.НалВычПред0 == null || nds.Документ.НДС.НалВычПред0.СумПер == null)
                     {
-                        // With no period data, one page is counted, matching the single empty page
-                        // that MakePdf draws in that case.
-                        if (nds.Документ == null || nds.Документ.НДС == null || nds.Документ.НДС.НалВычПред0 == null || nds.Документ.НДС.НалВычПред0.СумПер == null)
+                        Params.TotalPages++;
+                    }
+                    else
+                    {
+                        foreach (var node in nds.Документ.НДС.НалВычПред0.СумПер)
                         {
-                            Params.TotalPages++;
-                        }
-                        else
-                        {
-                            foreach (var node in nds.Документ.НДС.НалВычПред0.СумПер)
-                            {
-                                // Each period adds one page per three operations, rounded up: 7
-                                // operations give Math.Ceiling(7 / 3.0) = 3 pages. The double cast
-                                // keeps the division from truncating, which would give 2.
-                                Params.TotalPages += (int)Math.Ceiling(((double)node.СумОпер5.Count()) / 3);
-                            }
+                            // Each period adds one page per three operations, rounded up, and
+                            // at least one page: 7 operations give Math.Ceiling(7 / 3.0) = 3
+                            // pages. The double cast keeps the division from truncating, which
+                            // would give 2.
+                            Params.TotalPages += Math.Max(1, (int)Math.Ceiling(((double)node.СумОпер5.Count()) / 3));
                         }
                     }
                 }
