@@ -35,7 +35,7 @@ namespace XmlToPdf.Section
         }
 
         /// <summary>
-        /// Changes Params.TotalPages only when Params.BlankPages is set and IsBlankSection() is
+        /// Changes Params.TotalPages when Params.BlankPages is set or IsBlankSection() is
         /// false; otherwise it leaves the total alone and still returns true. The terminate flag is
         /// neither read nor written here.
         /// </summary>
@@ -43,7 +43,7 @@ namespace XmlToPdf.Section
         {
             try
             {
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.НалВычПред0 != null && nds.Документ.НДС.НалВычПред0.СумПер != null)
                     {
@@ -52,8 +52,8 @@ namespace XmlToPdf.Section
                             // One page per three operations, rounded up: 7 operations give
                             // Math.Ceiling(7 / 3.0) = 3 pages and 3 give 1. The cast to double
                             // matters, because integer division 7 / 3 = 2 would drop the partial
-                            // last page. A period with no operations adds 0 here.
-                            Params.TotalPages += (int)Math.Ceiling((double)e.СумОпер5.Count() / 3);
+                            // last page. A period with no operations still adds 1, the page ProcSection draws.
+                            Params.TotalPages += Math.Max(1, (int)Math.Ceiling((double)e.СумОпер5.Count() / 3));
                         }
                     }
                     else
