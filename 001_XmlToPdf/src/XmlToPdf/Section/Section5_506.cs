@@ -35,7 +35,7 @@ namespace XmlToPdf.Section
         }
 
         /// <summary>
-        /// Params.TotalPages grows only when Params.BlankPages is true and IsBlankSection() is
+        /// Params.TotalPages grows when Params.BlankPages is true or IsBlankSection() is
         /// false; in every other case the method returns true without counting. terminate is not
         /// used.
         /// </summary>
@@ -43,7 +43,7 @@ namespace XmlToPdf.Section
         {
             try
             {
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.НалВычПред0 != null && nds.Документ.НДС.НалВычПред0.СумПер != null)
                     {
@@ -51,9 +51,9 @@ namespace XmlToPdf.Section
                         {
                             // Pages per period are operations divided by three, rounded up: 8
                             // operations give Math.Ceiling(8 / 3.0) = 3. Without the double cast,
-                            // 8 / 3 would give 2 and lose the last page. Zero operations add
-                            // nothing here.
-                            Params.TotalPages += (int)Math.Ceiling((double)e.СумОпер5.Count() / 3);
+                            // 8 / 3 would give 2 and lose the last page. Zero operations still
+                            // add one page, the empty page ProcSection draws.
+                            Params.TotalPages += Math.Max(1, (int)Math.Ceiling((double)e.СумОпер5.Count() / 3));
                         }
                     }
                     else
