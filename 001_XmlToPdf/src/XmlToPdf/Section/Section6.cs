@@ -24,7 +24,7 @@ namespace XmlToPdf.Section
         {
             try
             {
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     if (nds.Документ.НДС != null && nds.Документ.НДС.НалНеПодтв0 != null && nds.Документ.НДС.НалНеПодтв0.СумОпер6 != null)
                         Params.TotalPages += (int)Math.Ceiling((double)nds.Документ.НДС.НалНеПодтв0.СумОпер6.Count() / 2);
