@@ -37,16 +37,16 @@ namespace XmlToPdf.Section
         {
             try
             {
-                // Pages are counted only when blank pages are enabled and this section is not
+                // Pages are counted when blank pages are enabled or this section is not
                 // itself blank.
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     // Counts two records per page, rounded up: 3 records give 2 pages and 4 give
                     // 2. Without a СумОпер6 list, one page is counted, matching the single empty
                     // page ProcSection draws then.
                     if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.НалНеПодтв0 != null &&
                         nds.Документ.НДС.НалНеПодтв0.СумОпер6 != null)
-                        Params.TotalPages += (int) Math.Ceiling((double) nds.Документ.НДС.НалНеПодтв0.СумОпер6.Count() / 2);
+                        Params.TotalPages += Math.Max(1, (int) Math.Ceiling((double) nds.Документ.НДС.НалНеПодтв0.СумОпер6.Count() / 2));
                     else
                         Params.TotalPages += 1;
                 }
