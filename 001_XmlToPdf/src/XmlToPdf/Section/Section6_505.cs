@@ -45,7 +45,7 @@ namespace XmlToPdf.Section
             {
                 // The count is added only when this condition holds; otherwise TotalPages is left
                 // unchanged and the method still returns true.
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     int pagesCount = 1;
                     int corNalVozTovCount = 0;   // Кол-во записей блока КорНалВозврТов
