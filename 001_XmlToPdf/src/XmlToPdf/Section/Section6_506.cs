@@ -45,8 +45,8 @@ namespace XmlToPdf.Section
         {
             try
             {
-                // есть ли пустые страницы для печати, и не является ли раздел пустым
-                if (Params.BlankPages && !IsBlankSection())
+                // есть ли пустые страницы для печати, или не является ли раздел пустым
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     // One page is the floor, used when the section node is absent.
                     int pageCount = 1;
@@ -74,7 +74,7 @@ namespace XmlToPdf.Section
                     // are zero.
                     if (pageCount < 1)
                         pageCount = 1;
-                    // Counts only when blank pages are requested and the section is not blank;
+                    // Counts only when blank pages are requested or the section is not blank;
                     // otherwise the total is left unchanged.
                     Params.TotalPages += pageCount;
                 }
