@@ -21,7 +21,7 @@ namespace XmlToPdf.Section
         }
 
         /// <summary>
-        /// Changes Params.TotalPages only when Params.BlankPages is true and IsBlankSection is
+        /// Changes Params.TotalPages when Params.BlankPages is true or IsBlankSection is
         /// false. With rows it adds the row count divided by 21 and rounded up, so 43 rows add
         /// Ceiling(43 / 21.0) = 3. Without them it adds one page. The terminate flag is ignored.
         /// </summary>
@@ -30,7 +30,7 @@ namespace XmlToPdf.Section
             try
             {
                 // проверяем предназначен ли раздел для печати
-                if (this.Params.BlankPages && !this.IsBlankSection())
+                if (this.Params.BlankPages || !this.IsBlankSection())
                 {
                     // Checks the whole path down to СумОпер7 before calling Count on it, so
                     // missing XML elements do not throw.
@@ -40,7 +40,7 @@ namespace XmlToPdf.Section
                     nds.Документ.НДС.ОперНеНал.СумОпер7 != null)
                     {
                         // проход по таблице
-                        this.Params.TotalPages += (int)Math.Ceiling(nds.Документ.НДС.ОперНеНал.СумОпер7.Count() / Convert.ToDouble(21));
+                        this.Params.TotalPages += Math.Max(1, (int)Math.Ceiling(nds.Документ.НДС.ОперНеНал.СумОпер7.Count() / Convert.ToDouble(21)));
                     }
                     else
                     {
