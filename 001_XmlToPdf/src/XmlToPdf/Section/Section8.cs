@@ -116,7 +116,7 @@ namespace XmlToPdf.Section
                     //Номер счета-фактуры продавца
                     AddText(pdfSectionPage, 19, 321, new[] { "Номер счета-фактуры продавца" }, Params.NormalTextStyle);
                     AddText(pdfSectionPage, 321, 321, "020", Params.NormalTextStyle);
-                    var номСчФПрод = Helper.GetPropValue<string>(page, "НомСчФПрод");
+                    var номСчФПрод = Helper.GetPropValue<string>(page, "НомСчФПрод") ?? string.Empty;
                     AddFormTable(ref pdfSectionPage, Params.TableParams, 358, 314, 22, номСчФПрод.Length > 44 ? номСчФПрод.Substring(0, 44) : номСчФПрод, i > 0, 1,8);
                     var nsfp = номСчФПрод.Length > 44 ? номСчФПрод.Substring(44) : string.Empty;
                     AddFormTable(ref pdfSectionPage, Params.TableParams, 16, 349, 40, nsfp, i > 0, 6,8);
