@@ -119,7 +119,7 @@ namespace XmlToPdf.Section
 
                     AddText(pdfSectionPage, 19, 337, new[] { "Номер счета-фактуры продавца" }, Params.NormalTextStyle);
                     AddText(pdfSectionPage, 321, 337, "020", Params.NormalTextStyle);
-                    var номерФНачало = Helper.GetPropValue<string>(page, "НомСчФПрод");
+                    var номерФНачало = Helper.GetPropValue<string>(page, "НомСчФПрод") ?? String.Empty;
                     AddFormTable(ref pdfSectionPage, Params.TableParams, 358, 331, 22, номерФНачало.Length > 44 ? номерФНачало.Substring(0, 44) : номерФНачало, tDash: k > 0, fontSize:8);
                     var номерФКонец = номерФНачало.Length > 44 ? номерФНачало.Substring(44) : String.Empty;
                     AddFormTable(ref pdfSectionPage, Params.TableParams, 16, 365, 40, номерФКонец, tDash: k > 0, tWidth:6, fontSize: 8);
