@@ -46,7 +46,7 @@ namespace XmlToPdf.Section
         // The root override lets XmlSerializer deserialize a single КнПокДЛСтр subtree as the
         // sheet type, not as a whole file.
         XmlRootAttribute xRoot = new XmlRootAttribute { ElementName = "КнПокДЛСтр", IsNullable = true };
-        var ser = new XmlSerializer(typeof(ФайлДокументКнигаПокупДЛКнПокДЛСтр), xRoot);
+        var ser = Helper.GetSerializer(typeof(ФайлДокументКнигаПокупДЛКнПокДЛСтр), xRoot);
         // Stays false when the file has no sheets at all, so that case can be counted separately.
         var first = false;
         using (XmlReader xReader = XmlReader.Create(inputStream))
@@ -117,7 +117,7 @@ namespace XmlToPdf.Section
         using (XmlReader xReader = XmlReader.Create(inputStream))
         {
           XmlRootAttribute xRoot = new XmlRootAttribute { ElementName = "КнПокДЛСтр", IsNullable = true };
-          var ser = new XmlSerializer(typeof(ФайлДокументКнигаПокупДЛКнПокДЛСтр), xRoot);
+          var ser = Helper.GetSerializer(typeof(ФайлДокументКнигаПокупДЛКнПокДЛСтр), xRoot);
 
           // The reader only moves forward, so Документ has to be read before КнигаПокупДЛ. Any
           // attribute that is absent comes back as null, and the drawing code turns null into
@@ -342,7 +342,7 @@ namespace XmlToPdf.Section
           // Payment document i belongs to page i. When the sheet has fewer documents than pages,
           // both the number and the date are empty, and that emptiness sets the flag on fields 100
           // and 110.
-          var numDoc = page == null ? string.Empty : page.ДокПдтвУпл == null || page.ДокПдтвУпл.Count() <= i ? string.Empty : Helper.GetPropValue<string>(page.ДокПдтвУпл[i], "НомДокПдтвУпл");
+          var numDoc = page == null ? string.Empty : page.ДокПдтвУпл == null || page.ДокПдтвУпл.Count() <= i ? string.Empty : (Helper.GetPropValue<string>(page.ДокПдтвУпл[i], "НомДокПдтвУпл") ?? string.Empty);
           var dateDoc = page == null ? string.Empty : page.ДокПдтвУпл == null || page.ДокПдтвУпл.Count() <= i ? string.Empty : Helper.GetPropValue<string>(page.ДокПдтвУпл[i], "ДатаДокПдтвУпл");
           AddFormTable(ref sectionPage, Params.TableParams, 358, 818, 22, numDoc.Length > 44 ? numDoc.Substring(0, 44) : numDoc, string.IsNullOrEmpty(numDoc), 1, 6);
           AddFormTable(ref sectionPage, Params.TableParams, 16, 858, 40, numDoc.Length > 44 ? numDoc.Substring(44) : string.Empty, 
