@@ -919,7 +919,7 @@ namespace XmlToPdf.Section {
 					// payment document k and acceptance date k. A shorter list leaves its fields
 					// empty and flagged on the remaining pages: with 3 documents and 1 date, pages
 					// 2 and 3 show documents only.
-					string номДокументаПодтверждающегоУплату = page == null ? string.Empty : page.ДокПдтвУпл == null ? string.Empty : page.ДокПдтвУпл.Count() > section ? Helper.GetPropValue<string>(page.ДокПдтвУпл[section], "НомДокПдтвУпл") : string.Empty;
+					string номДокументаПодтверждающегоУплату = page == null ? string.Empty : page.ДокПдтвУпл == null ? string.Empty : page.ДокПдтвУпл.Count() > section ? Helper.GetPropValue<string>(page.ДокПдтвУпл[section], "НомДокПдтвУпл") ?? string.Empty : string.Empty;
 					string датаДокументаПодтверждающегоУплату = page == null ? string.Empty : page.ДокПдтвУпл == null ? string.Empty : page.ДокПдтвУпл.Count() > section ? Helper.GetPropValue<string>(page.ДокПдтвУпл[section], "ДатаДокПдтвУпл") : string.Empty;
 
 					AddFormTable(ref pageNew, Params.TableParams, 358, 818, 22, номДокументаПодтверждающегоУплату.Length > 172 ? номДокументаПодтверждающегоУплату.Substring(0, 172) : номДокументаПодтверждающегоУплату, string.IsNullOrEmpty(номДокументаПодтверждающегоУплату), 1, 6);
