@@ -350,7 +350,7 @@ namespace XmlToPdf.Section
                 {
                     IsNullable = true
                 };
-                var xSer = new XmlSerializer(typeof(ФайлДокументКнигаПокупКнПокСтр), root);
+                var xSer = Helper.GetSerializer(typeof(ФайлДокументКнигаПокупКнПокСтр), root);
 
                 // Stays false when the file has no records, in which case a single page is still
                 // counted below.
@@ -492,7 +492,7 @@ namespace XmlToPdf.Section
                     {
                         IsNullable = true
                     };
-                    var xSer = new XmlSerializer(typeof(ФайлДокументКнигаПокупКнПокСтр), root);
+                    var xSer = Helper.GetSerializer(typeof(ФайлДокументКнигаПокупКнПокСтр), root);
 
                     reader.ReadToFollowing("Документ");
                     // ПризнСвед8 and НомКорр come from attributes of the Документ element, and
@@ -1079,7 +1079,7 @@ namespace XmlToPdf.Section
                       : page.ДокПдтвУпл == null
                           ? string.Empty
                           : page.ДокПдтвУпл.Count() > k
-                              ? Helper.GetPropValue<string>(page.ДокПдтвУпл[k], "НомДокПдтвУпл")
+                              ? (Helper.GetPropValue<string>(page.ДокПдтвУпл[k], "НомДокПдтвУпл") ?? string.Empty)
                               : string.Empty;
 
                     string датаДокПдтв = page == null
