@@ -21,7 +21,7 @@ namespace XmlToPdf.Section
 
         public void CountPages(NDS_1.Файл nds)
         {
-            if (Params.BlankPages && !IsBlankSection())
+            if (Params.BlankPages || !IsBlankSection())
             {
                 Params.TotalPages++;
             }
