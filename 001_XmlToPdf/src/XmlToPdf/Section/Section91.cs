@@ -537,10 +537,10 @@ namespace XmlToPdf.Section
 					s = ((page == null) ? string.Empty : Helper.GetPropValue<decimal>(page, "СтоимПродОсв")
 						.ToString(CultureInfo.InvariantCulture)) ?? string.Empty;
 					s1 = s.Split('.');
-					AddFormTable(ref pdfPage, Params.TableParams, 358, 963, 17, s1.Any() ? s1[0] : string.Empty, (i != count - 1));
+					AddFormTable(ref pdfPage, Params.TableParams, 358, 963, 17, s1.Any() ? s1[0] : string.Empty, i > 0);
 					AddText(pdfPage, 687, 967, ".", Params.TitleTextStyle);
 					// ReSharper restore PossibleNullReferenceException
-					AddFormTable(ref pdfPage, Params.TableParams, 698, 963, 2, s1.Count() > 1 ? s1[1] : string.Empty, (i != count - 1));
+					AddFormTable(ref pdfPage, Params.TableParams, 698, 963, 2, s1.Count() > 1 ? s1[1] : string.Empty, i > 0);
 
 					AddText(pdfPage, 58, 1090, "1", Params.LessTextStyle6);
 					AddText(pdfPage, 65, 1092, "Заполняется необходимое количество листов с указанными показателями.", Params.LessTextStyle8);
