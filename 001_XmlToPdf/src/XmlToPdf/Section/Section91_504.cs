@@ -59,7 +59,7 @@ namespace XmlToPdf.Section
                 // КнПродДЛСтр can be deserialized on its own instead of loading the whole file
                 // into one object graph. The same root and type must be used in MakePdf.
                 var root = new XmlRootAttribute("КнПродДЛСтр") { IsNullable = true };
-                var xml = new XmlSerializer(typeof(ФайлДокументКнигаПродДЛКнПродДЛСтр), root);
+                var xml = Helper.GetSerializer(typeof(ФайлДокументКнигаПродДЛКнПродДЛСтр), root);
 
                 // The reader streams forward through the input. ReadToFollowing skips everything
                 // that is not a sheet element, in document order.
@@ -166,7 +166,7 @@ namespace XmlToPdf.Section
                     // Must match the root and type used in CountPages, since the same sheet
                     // elements are deserialized one at a time.
                     var root = new XmlRootAttribute("КнПродДЛСтр") { IsNullable = true };
-                    var xml = new XmlSerializer(typeof(ФайлДокументКнигаПродДЛКнПродДЛСтр), root);
+                    var xml = Helper.GetSerializer(typeof(ФайлДокументКнигаПродДЛКнПродДЛСтр), root);
 
                     // The reader moves forward only, so the Документ attributes must be taken now.
                     // If the element is absent the reader reaches the end, every GetAttribute
@@ -773,7 +773,7 @@ namespace XmlToPdf.Section
                     // Each nested conditional yields an empty string when the sheet, the list or
                     // entry j is missing. Otherwise the number and date are read from that entry
                     // through Helper.GetPropValue.
-                    string numAccept = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > j ? Helper.GetPropValue<string>(page.ДокПдтвОпл[j], "НомДокПдтвОпл") : string.Empty;
+                    string numAccept = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > j ? (Helper.GetPropValue<string>(page.ДокПдтвОпл[j], "НомДокПдтвОпл") ?? string.Empty) : string.Empty;
                     string dateAccept = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > j ? Helper.GetPropValue<string>(page.ДокПдтвОпл[j], "ДатаДокПдтвОпл") : string.Empty;
                     // The document number uses the same 172-character split at font size 6 as the
                     // correction invoice number. Both tables are flagged when the number is empty.
@@ -863,12 +863,9 @@ namespace XmlToPdf.Section
                     AddText(page_19, 322, 969, "300", Params.NormalTextStyle);
                     var сумма14 = page != null ? (Helper.GetPropValue<string>(page, "СтоимПродОсв") ?? string.Empty) : string.Empty;
                     var сумма15 = сумма14 != null ? сумма14.Split(new[] { '.' }) : new string[0];
-                    // This flag differs from the rows above: it is false only on the last payment
-                    // page. For example, 3 documents give true, true, false, and a single document
-                    // gives false on its only page.
-                    AddFormTable(ref page_19, Params.TableParams, 358, 963, 17, сумма15.Any() ? сумма15[0] : string.Empty, j != numBuyers - 1);
+                    AddFormTable(ref page_19, Params.TableParams, 358, 963, 17, сумма15.Any() ? сумма15[0] : string.Empty, j > 0);
                     AddText(page_19, 687, 967, ".", Params.TitleTextStyle);
-                    AddFormTable(ref page_19, Params.TableParams, 698, 963, 2, сумма15.Count() > 1 ? сумма15[1] : string.Empty, j != numBuyers - 1);
+                    AddFormTable(ref page_19, Params.TableParams, 698, 963, 2, сумма15.Count() > 1 ? сумма15[1] : string.Empty, j > 0);
 
                     AddText(page_19, 58, 1090, "1", Params.LessTextStyle6);
                     AddText(page_19, 65, 1092, "Заполняется необходимое количество листов с указанными показателями.", Params.LessTextStyle8);
