@@ -58,7 +58,7 @@ namespace XmlToPdf.Section
 
                 // Built once outside the loop and reused for every element; constructing an
                 // XmlSerializer with a custom root is costly, so it should stay out of the loop.
-                var xSer9_1 = new XmlSerializer(typeof(ФайлДокументКнигаПродДЛКнПродДЛСтр), xRoot);
+                var xSer9_1 = Helper.GetSerializer(typeof(ФайлДокументКнигаПродДЛКнПродДЛСтр), xRoot);
 
                 // With default reader settings, disposing the XmlReader does not close
                 // inputStream, which is what lets the Seek below and the second reading in MakePdf
@@ -189,7 +189,7 @@ namespace XmlToPdf.Section
                     xRoot.IsNullable = true;
                     // Same root override as in CountPages so each КнПродДЛСтр subtree deserializes
                     // into the sheet type.
-                    var xSer9_1 = new XmlSerializer(typeof(ФайлДокументКнигаПродДЛКнПродДЛСтр), xRoot);
+                    var xSer9_1 = Helper.GetSerializer(typeof(ФайлДокументКнигаПродДЛКнПродДЛСтр), xRoot);
 
 
                     // The reader is forward-only, so these Документ attributes must be taken now,
@@ -958,7 +958,7 @@ namespace XmlToPdf.Section
 
                     // Picks payment document number iPayPages; a null sheet, a missing array or an
                     // index past its end all give an empty string.
-                    var nomDokOpl = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > iPayPages ? Helper.GetPropValue<string>(page.ДокПдтвОпл[iPayPages], "НомДокПдтвОпл") : string.Empty;
+                    var nomDokOpl = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > iPayPages ? (Helper.GetPropValue<string>(page.ДокПдтвОпл[iPayPages], "НомДокПдтвОпл") ?? string.Empty) : string.Empty;
                     var dateDokOpl = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > iPayPages ? Helper.GetPropValue<string>(page.ДокПдтвОпл[iPayPages], "ДатаДокПдтвОпл") : string.Empty;
                     // The document number uses the same 172-character split as the adjustment
                     // invoice number: the first 172 characters in the upper field, the rest in the
