@@ -727,7 +727,7 @@ namespace XmlToPdf.Section
                     base.AddText(PdfSection, "\n", Params.NormalTextStyle);
                     base.AddText(PdfSection, "Продавец: " + fio, Params.NormalTextStyle);
                     base.AddText(PdfSection, "Идентификационный номер и код причины постановки на учет налогоплательщика-продавца: " + innfl + "/" + kpp, Params.NormalTextStyle);
-                    base.AddText(PdfSection, "Покупка за период: c " + c + " по " + po, Params.NormalTextStyle);
+                    base.AddText(PdfSection, "Продажа за период: c " + c + " по " + po, Params.NormalTextStyle);
                     base.AddText(PdfSection, "\n", Params.NormalTextStyle);
                     // Table text uses a fixed size of 8 in this layout instead of the default size
                     // from Params.TableParams.
@@ -1017,9 +1017,8 @@ namespace XmlToPdf.Section
         /// <summary>
         /// Draws the continuation page of a record once per payment document in ДокПдтвОпл, or once
         /// when the list is absent. The intermediary appears only on the first copy, and fields 120
-        /// and 130 show the i-th document. Currency and amounts 140–210 are unflagged only on the
-        /// first copy (i &gt; 0). Exempt amount 220 uses i != iCount - 1, so it is unflagged only
-        /// on the last copy. With a single document, everything falls on one page.
+        /// and 130 show the i-th document. Currency and amounts 140–220 are unflagged only on the
+        /// first copy (i &gt; 0). With a single document, everything falls on one page.
         /// </summary>
         private bool ProcSection2(NDS_1.Файл nds, ФайлДокументКнигаПродКнПродСтр page, string признСвед9, string номКорр, string стПродБезНдс0,
                                     string стПродОсвВсКПр, string сумНдсвсКПр10, string сумНдсвсКПр18, string стПродБезНдс10, string стПродБезНдс18)
@@ -1113,7 +1112,7 @@ namespace XmlToPdf.Section
                     base.AddText(CPdfSection, 322, 222, "120", Params.NormalTextStyle);
                     // The nested conditionals pick the i-th document's number and date, or an
                     // empty string when the record or list is missing or too short.
-                    var pdtvoplNum = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > i ? Helper.GetPropValue<string>(page.ДокПдтвОпл[i], "НомДокПдтвОпл") : string.Empty;
+                    var pdtvoplNum = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > i ? (Helper.GetPropValue<string>(page.ДокПдтвОпл[i], "НомДокПдтвОпл") ?? string.Empty) : string.Empty;
                     var pdtvoplDate = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > i ? Helper.GetPropValue<string>(page.ДокПдтвОпл[i], "ДатаДокПдтвОпл") : string.Empty;
 
                     // Document numbers are split at 172 characters, like the corrective invoice
@@ -1237,13 +1236,11 @@ namespace XmlToPdf.Section
                     base.AddText(CPdfSection, 322, 965, "220", Params.NormalTextStyle);
                     var стоимОсв = page == null ? string.Empty : Helper.GetPropValue<string>(page, "СтоимПродОсв") ?? string.Empty;
                     var strs7 = стоимОсв == null ? new string[0] : стоимОсв.Split('.');
-                    // The exempt amount is flagged on every copy except the last, so it is filled
-                    // once, at the end of the record's continuation pages.
                     AddFormTable(ref CPdfSection, Params.TableParams, 358, 959, 17
                         , strs7.Any() ? strs7[0] : string.Empty
-                        , i != iCount - 1);
+                        , i > 0);
                     base.AddText(CPdfSection, 687, 963, ".", Params.TitleTextStyle);
-                    AddFormTable(ref CPdfSection, Params.TableParams, 698, 959, 2, strs7.Count() > 1 ? strs7.Count() > 1 ? strs7[1] : string.Empty : string.Empty, i != iCount - 1);
+                    AddFormTable(ref CPdfSection, Params.TableParams, 698, 959, 2, strs7.Count() > 1 ? strs7.Count() > 1 ? strs7[1] : string.Empty : string.Empty, i > 0);
                 
                     // Footnote for the superscript 1 beside fields 120 and 130.
                     base.AddText(CPdfSection, 58, 1090, "1", Params.LessTextStyle6);
