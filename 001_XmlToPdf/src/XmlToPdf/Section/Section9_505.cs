@@ -844,7 +844,7 @@ namespace XmlToPdf.Section
                     AddText(PdfSection, "\n", Params.NormalTextStyle);
                     AddText(PdfSection, "Продавец: " + name, Params.NormalTextStyle);
                     AddText(PdfSection, "Идентификационный номер и код причины постановки на учет налогоплательщика-продавца: " + inn + "/" + kpp, Params.NormalTextStyle);
-                    AddText(PdfSection, "Покупка за период: c " + begDate + " по " + endDate, Params.NormalTextStyle);
+                    AddText(PdfSection, "Продажа за период: c " + begDate + " по " + endDate, Params.NormalTextStyle);
                     AddText(PdfSection, "\n", Params.NormalTextStyle);
                     // Header and body cells use 8-point text instead of the default table font
                     // size.
@@ -1345,7 +1345,7 @@ namespace XmlToPdf.Section
 
                     // Number and date of payment document b. A null record, a missing list or an
                     // index past the list gives an empty string.
-                    string vizitka = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > b ? Helper.GetPropValue<string>(page.ДокПдтвОпл[b], "НомДокПдтвОпл") : string.Empty;
+                    string vizitka = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > b ? Helper.GetPropValue<string>(page.ДокПдтвОпл[b], "НомДокПдтвОпл") ?? string.Empty : string.Empty;
 
                     string dataVizitka = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > b ? Helper.GetPropValue<string>(page.ДокПдтвОпл[b], "ДатаДокПдтвОпл") : string.Empty;
                     // Numbers longer than 172 characters continue in the 40-cell field below, as
