@@ -1440,7 +1440,7 @@ namespace XmlToPdf.Section
                     AddText(pdfPg, 322, 217, "120", Params.NormalTextStyle);
                     // Number and date of payment document i. A null page, a missing list or an
                     // index past its end all give an empty string.
-                    var str1 = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : (page.ДокПдтвОпл.Count() > i ? Helpers.Helper.GetPropValue<string>(page.ДокПдтвОпл[i], "НомДокПдтвОпл") : string.Empty);
+                    var str1 = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : (page.ДокПдтвОпл.Count() > i ? Helpers.Helper.GetPropValue<string>(page.ДокПдтвОпл[i], "НомДокПдтвОпл") ?? string.Empty : string.Empty);
                     var str2 = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : (page.ДокПдтвОпл.Count() > i ? Helpers.Helper.GetPropValue<string>(page.ДокПдтвОпл[i], "ДатаДокПдтвОпл") : string.Empty);
 
                     // Payment document numbers split at 172 characters between the 22-cell row and
