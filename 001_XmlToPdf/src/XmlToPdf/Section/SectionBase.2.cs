@@ -153,7 +153,7 @@ namespace XmlToPdf.Section {
         protected List<String> SplitLinesSimple(string data, int maxLength)
         {
             List<String> lines = new List<String>();
-            for (int i = 0; i <= data.Length / maxLength; i++)
+            for (int i = 0; i == 0 || i * maxLength < data.Length; i++)
                 lines.Add(data.Substring(i * maxLength, i * maxLength + maxLength < data.Length ? maxLength : data.Length - i *maxLength));
             return lines;
         }
@@ -165,7 +165,7 @@ namespace XmlToPdf.Section {
             string newLine = "";
             foreach (string word in words)
             {
-                if (newLine.Length > maxLength || newLine.Length + word.Length + 1 > maxLength)
+                if (newLine.Length > 0 && (newLine.Length > maxLength || newLine.Length + word.Length + 1 > maxLength))
                 {
                     lines.Add(newLine);
                     newLine = "";
