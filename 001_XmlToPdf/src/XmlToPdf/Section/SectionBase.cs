@@ -656,14 +656,13 @@ namespace XmlToPdf.Section
         }
 
         /// <summary>
-        /// Runs Length / maxLength + 1 times, so a length that is an exact multiple ends with an
-        /// empty chunk: "ABCDEF" with maxLength 3 gives ABC, DEF and "". A maxLength of 0 throws on
-        /// the division.
+        /// Cuts data into chunks of maxLength, the last one shorter: "ABCDEFG" with maxLength 3
+        /// gives ABC, DEF and G, and "ABCDEF" gives ABC and DEF. Empty data gives one empty chunk.
         /// </summary>
         protected List<string> SplitLinesSimple(string data, int maxLength)
         {
             List<string> array = new List<string>();
-            for (int i = 0; i <= data.Length / maxLength; i++)
+            for (int i = 0; i == 0 || i * maxLength < data.Length; i++)
             {
                 array.Add(data.Substring(i * maxLength, i * maxLength + maxLength < data.Length ? maxLength : data.Length - i * maxLength));
             }
@@ -683,7 +682,7 @@ namespace XmlToPdf.Section
             var normalString = "";
             foreach (var word in words)
             {
-                if (normalString.Length > maxLength || normalString.Length + word.Length + 1 > maxLength)
+                if (normalString.Length > 0 && (normalString.Length > maxLength || normalString.Length + word.Length + 1 > maxLength))
                 {
                     result.Add(normalString);
                     normalString = "";
