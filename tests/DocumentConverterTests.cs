@@ -48,8 +48,8 @@ namespace Tests
             Assert.Contains("РОМАШКА", text.Replace(" ", string.Empty));
         }
 
-        // HTML отказа в кодировке UTF-8 лежит в уведомлении как текст windows-1251;
-        // в windows-1251 раздел CDATA записан экранированным текстом
+        // В windows-1251 раздел CDATA записан экранированным текстом, а HTML в нём - байты UTF-8;
+        // в UTF-8 раздел CDATA читается как есть
         [Theory]
         [InlineData("reject-1251.xml")]
         [InlineData("reject-utf8.xml")]

@@ -47,7 +47,7 @@ namespace DocEngineIntegration
 
                                 XDocument cdata = XDocument.Parse(string.Format("<element>{0}</element>", xtr.Value));
                                 XCData parsedCdata = cdata.DescendantNodes().OfType<XCData>().FirstOrDefault(); ;
-                                strHtml = parsedCdata != null ? parsedCdata.Value : string.Empty;
+                                strHtml = parsedCdata != null ? ConvertStringEncoding(Encoding.GetEncoding(1251), Encoding.UTF8, parsedCdata.Value) : string.Empty;
 
                                 break;
                             }
@@ -78,7 +78,7 @@ namespace DocEngineIntegration
 
             using (StreamWriter sw = new StreamWriter(resultFileName, false, Encoding.UTF8))
             {
-                sw.Write(ConvertStringEncoding(Encoding.GetEncoding(1251), Encoding.UTF8, strHtml));
+                sw.Write(strHtml);
             }
 
             performanceCounter.Update(3, "export");
