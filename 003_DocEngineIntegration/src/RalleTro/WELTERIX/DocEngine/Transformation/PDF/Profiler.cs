@@ -24,6 +24,7 @@ namespace RalleTro.WELTERIX.DocEngine.Transformation.PDF
 
         static Profiler()
         {
+            Initialize();
         }
 
         [Conditional("PROFILER")]
