@@ -19,7 +19,7 @@ namespace RalleTro.WELTERIX.Common.DALC
             }
             if (connection.State != ConnectionState.Open)
             {
-                throw new ArgumentOutOfRangeException("connection", string.Format("Недопустимое состояние подключения: {0}", connection));
+                throw new ArgumentOutOfRangeException("connection", string.Format("Недопустимое состояние подключения: {0}", connection.State));
             }
             _sqlConnection = connection;
         }
