@@ -168,7 +168,7 @@ namespace Jalmevo.Zip.Impl
         {
             if (_zip == null)
             {
-                throw new InvalidOperationException("Already disposed");
+                return;
             }
             _zip.Dispose();
             _zip = null;
