@@ -100,9 +100,11 @@ namespace XmlToPdfNds2015
                     false,
                     (string)System.Xml.Linq.XElement.Load(inputPath).Attribute("ВерсФорм"));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 Console.WriteLine("При обработке файла произошла ошибка");
+                Console.Error.WriteLine(ex);
+                Environment.ExitCode = 1;
             }
         }
     }
