@@ -123,7 +123,7 @@ namespace XmlToPdf.Section
                         IsNullable = true
                     };
                     // Built once, outside the loop, and reused for every entry.
-                    var xSerializerStr = new XmlSerializer(typeof(ФайлДокументЖУчВыстСчФСтр), xRoot);
+                    var xSerializerStr = Helper.GetSerializer(typeof(ФайлДокументЖУчВыстСчФСтр), xRoot);
                     // Must run before the entry loop. The reader only moves forward, and the
                     // entries come after the start of the Документ element, so its attributes
                     // can't be read once the loop has begun.

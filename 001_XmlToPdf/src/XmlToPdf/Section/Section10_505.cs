@@ -131,7 +131,7 @@ namespace XmlToPdf.Section
                     // The root override lets the serializer treat a single entry element as a
                     // document root, so each entry is deserialized from its own subtree rather
                     // than as part of the whole return.
-                    XmlSerializer ser = new XmlSerializer(typeof(ФайлДокументЖУчВыстСчФСтр), xmlRoot);
+                    XmlSerializer ser = Helper.GetSerializer(typeof(ФайлДокументЖУчВыстСчФСтр), xmlRoot);
 
                     // The relevance flag and the correction number are attributes of the Документ
                     // element and are read once, before any entry. If that element is absent, the

@@ -113,7 +113,7 @@ namespace XmlToPdf.Section
                         ElementName = "ЖУчВыстСчФСтр",
                         IsNullable = true
                     };
-                    var xDoc = new XmlSerializer(typeof(ФайлДокументЖУчВыстСчФСтр), xmlRoot);
+                    var xDoc = Helper.GetSerializer(typeof(ФайлДокументЖУчВыстСчФСтр), xmlRoot);
 
                     // The first Документ element holds the ПризнСвед10 and НомКорр attributes. It
                     // must be read before the entries, because the forward-only reader cannot go

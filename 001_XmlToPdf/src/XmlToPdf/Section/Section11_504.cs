@@ -97,7 +97,7 @@ namespace XmlToPdf.Section
                     
                     // Built once and reused for every entry, instead of building a serializer on
                     // each loop pass.
-                    var serializer = new XmlSerializer(typeof(NDS_11.ФайлДокументЖУчПолучСчФСтр), xRoot);
+                    var serializer = Helper.GetSerializer(typeof(NDS_11.ФайлДокументЖУчПолучСчФСтр), xRoot);
 
                     // Runs before the entry loop because Документ encloses the entries. Its two
                     // attributes are read once here and passed to every first page.

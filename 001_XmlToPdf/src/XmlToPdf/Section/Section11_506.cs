@@ -91,7 +91,7 @@ namespace XmlToPdf.Section
                     // Overrides the serializer's root name so that a subtree whose top element is
                     // ЖУчПолучСчФСтр can be deserialized as ФайлДокументЖУчПолучСчФСтр.
                     var rootAttr = new XmlRootAttribute { ElementName = "ЖУчПолучСчФСтр", IsNullable = true };
-                    var be = new XmlSerializer(typeof(ФайлДокументЖУчПолучСчФСтр), rootAttr);
+                    var be = Helper.GetSerializer(typeof(ФайлДокументЖУчПолучСчФСтр), rootAttr);
                     
                     // The section-wide attributes sit on the Документ element, so the reader is
                     // moved there before any entry is read. The return value is not checked.

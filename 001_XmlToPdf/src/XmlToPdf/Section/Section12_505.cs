@@ -65,7 +65,7 @@ namespace XmlToPdf.Section {
           // ФайлДокументВыстСчФ_1735 document, so invoices are read one at a time instead of
           // loading the entire file.
           var xmlRoot = new XmlRootAttribute {ElementName = "ВыстСчФ_173.5", IsNullable = true};
-          var xmlSerializer = new XmlSerializer(typeof (ФайлДокументВыстСчФ_1735), xmlRoot);
+          var xmlSerializer = Helper.GetSerializer(typeof (ФайлДокументВыстСчФ_1735), xmlRoot);
 
           // The reader only moves forward, so the Документ attributes must be read here, before
           // the loop passes that element.

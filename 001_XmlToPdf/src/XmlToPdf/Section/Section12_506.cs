@@ -89,7 +89,7 @@ namespace XmlToPdf.Section
                     XmlRootAttribute root = new XmlRootAttribute();
                     root.ElementName = "ВыстСчФ_173.5";
                     root.IsNullable = true;
-                    XmlSerializer ser = new XmlSerializer(typeof(ФайлДокументВыстСчФ_1735), root);
+                    XmlSerializer ser = Helper.GetSerializer(typeof(ФайлДокументВыстСчФ_1735), root);
 
                     // The attributes are read from the Документ element before the invoice loop,
                     // because the reader only moves forward and cannot return to them later.

@@ -51,7 +51,7 @@ namespace XmlToPdf.Section
                 // were a whole document. It is built once here and reused for every entry in the
                 // loop.
                 XmlRootAttribute xmlRoot = new XmlRootAttribute { ElementName = "КнПокДЛСтр", IsNullable = true };
-                XmlSerializer serializer = new XmlSerializer(typeof(ФайлДокументКнигаПокупДЛКнПокДЛСтр), xmlRoot);
+                XmlSerializer serializer = Helper.GetSerializer(typeof(ФайлДокументКнигаПокупДЛКнПокДЛСтр), xmlRoot);
 
                 // Records whether at least one entry was found, because an empty book still gets a
                 // single blank first sheet.
@@ -163,7 +163,7 @@ namespace XmlToPdf.Section
                     // Same root override as in CountPages, so single entries can be deserialized
                     // out of the larger document.
                     XmlRootAttribute xmlRoot = new XmlRootAttribute { ElementName = "КнПокДЛСтр", IsNullable = true };
-                    XmlSerializer serializer = new XmlSerializer(typeof(ФайлДокументКнигаПокупДЛКнПокДЛСтр), xmlRoot);
+                    XmlSerializer serializer = Helper.GetSerializer(typeof(ФайлДокументКнигаПокупДЛКнПокДЛСтр), xmlRoot);
 
                     // Header attributes are read by position in the stream. If an element is
                     // missing, GetAttribute returns null and the fields later print as empty.

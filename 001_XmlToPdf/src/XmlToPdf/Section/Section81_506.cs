@@ -51,7 +51,7 @@ namespace XmlToPdf.Section
             {
                 // The root name КнПокДЛСтр lets each entry be deserialized on its own from a
                 // subtree reader, so the whole ledger is never loaded into memory at once.
-                var serializer = new XmlSerializer(typeof(NDS_81_505.ФайлДокументКнигаПокупДЛКнПокДЛСтр), new XmlRootAttribute { ElementName = "КнПокДЛСтр", IsNullable = true });
+                var serializer = Helper.GetSerializer(typeof(NDS_81_505.ФайлДокументКнигаПокупДЛКнПокДЛСтр), new XmlRootAttribute { ElementName = "КнПокДЛСтр", IsNullable = true });
                 // Records whether any entry was seen; with none, one blank form page is counted
                 // after the loop.
                 var result = false;
@@ -178,7 +178,7 @@ namespace XmlToPdf.Section
 
                 using (var xReader = XmlReader.Create(inputStream))
                 {
-                    var serializer = new XmlSerializer(typeof(ФайлДокументКнигаПокупДЛКнПокДЛСтр), new XmlRootAttribute { ElementName = "КнПокДЛСтр", IsNullable = true });
+                    var serializer = Helper.GetSerializer(typeof(ФайлДокументКнигаПокупДЛКнПокДЛСтр), new XmlRootAttribute { ElementName = "КнПокДЛСтр", IsNullable = true });
                     // Header attributes are read in document order: ПризнСвед81 and НомКорр from
                     // Документ, then both tax totals from КнигаПокупДЛ. They must come before the
                     // first entry because the reader cannot move back.

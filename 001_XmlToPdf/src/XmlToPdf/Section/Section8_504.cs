@@ -278,7 +278,7 @@ namespace XmlToPdf.Section {
 					ElementName = "КнПокСтр",
 					IsNullable = true
 				};
-				var serializer = new XmlSerializer(typeof(ФайлДокументКнигаПокупКнПокСтр), root);
+				var serializer = Helper.GetSerializer(typeof(ФайлДокументКнигаПокупКнПокСтр), root);
 
 				bool isData = false;
 				// By default XmlReader.Create does not close the stream when the reader is
@@ -376,7 +376,7 @@ namespace XmlToPdf.Section {
 						ElementName = "КнПокСтр",
 						IsNullable = true
 					};
-					var serializer = new XmlSerializer(typeof(ФайлДокументКнигаПокупКнПокСтр), root);
+					var serializer = Helper.GetSerializer(typeof(ФайлДокументКнигаПокупКнПокСтр), root);
 
 					// The attributes are taken in document order with a forward-only reader:
 					// ПризнСвед8 and НомКорр from Документ, then the book total СумНДСВсКПк from

@@ -322,7 +322,7 @@ namespace XmlToPdf.Section
                 };
                 // Records here are read with the NDS_8_505 record type; counting only reads the
                 // lengths of ДокПдтвУпл, ДатаУчТов, СвПрод and РегНомТД.
-                var xSer = new XmlSerializer(typeof(NDS_8_505.ФайлДокументКнигаПокупКнПокСтр), xRoot);
+                var xSer = Helper.GetSerializer(typeof(NDS_8_505.ФайлДокументКнигаПокупКнПокСтр), xRoot);
 
                 // Tracks whether at least one record was found, for the one-page minimum below.
                 var flag = false;
@@ -444,7 +444,7 @@ namespace XmlToPdf.Section
                     // Rendering deserializes with the ФайлДокументКнигаПокупКнПокСтр type from the
                     // namespaces imported at the top, under the same standalone root name as in
                     // counting.
-                    var xSer = new XmlSerializer(typeof(ФайлДокументКнигаПокупКнПокСтр), xRoot);
+                    var xSer = Helper.GetSerializer(typeof(ФайлДокументКнигаПокупКнПокСтр), xRoot);
 
                     // The reader only moves forward, so Документ and КнигаПокуп must come before
                     // the first КнПокСтр for their attributes to be read.

@@ -57,7 +57,7 @@ namespace XmlToPdf.Section
                 // Only the sizes of the СвПокуп, РегНомТД and ДокПдтвОпл collections are read from
                 // this result, so the counting pass needs nothing else from the deserialized
                 // object.
-                var ser = new System.Xml.Serialization.XmlSerializer(typeof(NDS_91_505.ФайлДокументКнигаПродДЛКнПродДЛСтр), rootAttr);
+                var ser = XmlToPdf.Helpers.Helper.GetSerializer(typeof(NDS_91_505.ФайлДокументКнигаПродДЛКнПродДЛСтр), rootAttr);
                 using (XmlReader reader = XmlReader.Create(inputStream))
                 {
                     // ReadToFollowing skips forward to each КнПродДЛСтр in document order and
@@ -147,7 +147,7 @@ namespace XmlToPdf.Section
                         ElementName = "КнПродДЛСтр",
                         IsNullable = true,
                     };
-                    var ser = new System.Xml.Serialization.XmlSerializer(typeof(NDS_91_506.ФайлДокументКнигаПродДЛКнПродДЛСтр), rootAttr);
+                    var ser = XmlToPdf.Helpers.Helper.GetSerializer(typeof(NDS_91_506.ФайлДокументКнигаПродДЛКнПродДЛСтр), rootAttr);
                     // The correction marker read here is the value printed in row 001 of the
                     // header page; номКорр is read as well and passed on through every page call.
                     reader.ReadToFollowing("Документ");

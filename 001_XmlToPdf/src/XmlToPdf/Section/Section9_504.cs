@@ -396,7 +396,7 @@ namespace XmlToPdf.Section
                 XmlRootAttribute xRoot = new XmlRootAttribute();
                 xRoot.ElementName = "КнПродСтр";
                 xRoot.IsNullable = true;
-                XmlSerializer xSer = new XmlSerializer(typeof(ФайлДокументКнигаПродКнПродСтр), xRoot);
+                XmlSerializer xSer = Helper.GetSerializer(typeof(ФайлДокументКнигаПродКнПродСтр), xRoot);
 
                 using (XmlReader reader = XmlReader.Create(inputStream))
                 {
@@ -476,7 +476,7 @@ namespace XmlToPdf.Section
                         ElementName = "КнПродСтр",
                         IsNullable = true
                     };
-                    XmlSerializer xSer = new XmlSerializer(typeof(ФайлДокументКнигаПродКнПродСтр), xRoot);
+                    XmlSerializer xSer = Helper.GetSerializer(typeof(ФайлДокументКнигаПродКнПродСтр), xRoot);
 
                     reader.ReadToFollowing("Документ");
                     var признСвед9 = reader.GetAttribute("ПризнСвед9");

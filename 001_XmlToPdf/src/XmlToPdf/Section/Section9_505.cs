@@ -455,7 +455,7 @@ namespace XmlToPdf.Section
                 xmlRoot.IsNullable = true;
                 // Records are deserialized one at a time with КнПродСтр as the root, so the whole
                 // book is never held in memory.
-                XmlSerializer ser1 = new XmlSerializer(typeof(NDS_9_505.ФайлДокументКнигаПродКнПродСтр), xmlRoot);
+                XmlSerializer ser1 = Helper.GetSerializer(typeof(NDS_9_505.ФайлДокументКнигаПродКнПродСтр), xmlRoot);
                 // A reader created with default settings does not close the underlying stream when
                 // disposed, which the Seek below depends on.
                 using (XmlReader reader = XmlReader.Create(inputStream))
@@ -558,7 +558,7 @@ namespace XmlToPdf.Section
                 {
                     XmlRootAttribute xmlRoot = new XmlRootAttribute("КнПродСтр");
                     xmlRoot.IsNullable = true;
-                    XmlSerializer ser = new XmlSerializer(typeof(NDS_9_505.ФайлДокументКнигаПродКнПродСтр), xmlRoot);
+                    XmlSerializer ser = Helper.GetSerializer(typeof(NDS_9_505.ФайлДокументКнигаПродКнПродСтр), xmlRoot);
                     // Document attributes are read before the records, because the forward-only
                     // reader cannot return to them later. ProcSection uses признСвед9, and
                     // ProcSection3 uses the book totals.

@@ -445,7 +445,7 @@ namespace XmlToPdf.Section
                 var xRoot = new System.Xml.Serialization.XmlRootAttribute();
                 xRoot.ElementName = "КнПродСтр";
                 xRoot.IsNullable = true;
-                var ser = new System.Xml.Serialization.XmlSerializer(typeof(NDS_9_505.ФайлДокументКнигаПродКнПродСтр), xRoot);
+                var ser = Helper.GetSerializer(typeof(NDS_9_505.ФайлДокументКнигаПродКнПродСтр), xRoot);
 
                 using (var xml = System.Xml.XmlReader.Create(inputStream))
                 {
@@ -561,7 +561,7 @@ namespace XmlToPdf.Section
                     var xRoot = new System.Xml.Serialization.XmlRootAttribute();
                     xRoot.ElementName = "КнПродСтр";
                     xRoot.IsNullable = true;
-                    var ser = new System.Xml.Serialization.XmlSerializer(typeof(ФайлДокументКнигаПродКнПродСтр), xRoot);
+                    var ser = Helper.GetSerializer(typeof(ФайлДокументКнигаПродКнПродСтр), xRoot);
 
                     // ПризнСвед9 and НомКорр are attributes of the Документ element. GetAttribute
                     // returns null for a missing attribute, and such nulls are passed on
