@@ -22,14 +22,14 @@ namespace XmlToPdf.Section
         #region Public Methods
 
         /// <summary>
-        /// Adds exactly one page when Params.BlankPages is set and IsBlankSection() returns false,
+        /// Adds exactly one page when Params.BlankPages is set or IsBlankSection() returns false,
         /// because MakePdf always draws a single page.
         /// </summary>
         public override bool CountPages(Файл nds, ref bool terminate)
         {
             try
             {
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     Params.TotalPages++;
                 }
@@ -117,7 +117,7 @@ namespace XmlToPdf.Section
                 bool isPayment = false;
                 try
                 {
-                    if (Convert.ToDouble(Helper.GetPropValue<string>(nds, "Документ.НДС.СумУплНП.СумПУ_1731")) >= 0)
+                    if (Convert.ToDouble(Helper.GetPropValue<string>(nds, "Документ.НДС.СумУплНП.СумПУ_1731"), CultureInfo.InvariantCulture) >= 0)
                     {
                         isPayment = true;
                     }

@@ -3,8 +3,8 @@
  * number, the tax payable under points 5 and 1 of article 173 or refundable under point 2, the
  * investment partnership contract number and dates, and signature and date lines. All values come
  * from the already deserialized nds object by property path through Helper.GetPropValue; nothing
- * is read from the input stream. CountPages adds a page only when BlankPages is set and
- * IsBlankSection returns false, while MakePdf always draws the page.
+ * is read from the input stream. CountPages adds a page when BlankPages is set or
+ * IsBlankSection returns false, as MakePdf always draws the page.
  */
 using System;
 using System.IO;
@@ -32,9 +32,9 @@ namespace XmlToPdf.Section
         {
             try
             {
-                // The page is counted only when both conditions hold: Params.BlankPages is set and
+                // The page is counted when Params.BlankPages is set or
                 // IsBlankSection returns false; in every other case TotalPages is left unchanged.
-                if(Params.BlankPages && !IsBlankSection())
+                if(Params.BlankPages || !IsBlankSection())
                     Params.TotalPages++;
 
                 return true;
@@ -118,7 +118,7 @@ namespace XmlToPdf.Section
                 bool is040 = false;
                 try
                 {
-                    if(System.Convert.ToDouble(Helper.GetPropValue<string>(nds, "Документ.НДС.СумУплНП.СумПУ_1731")) >= 0)
+                    if(System.Convert.ToDouble(Helper.GetPropValue<string>(nds, "Документ.НДС.СумУплНП.СумПУ_1731"), CultureInfo.InvariantCulture) >= 0)
                         is040 = true;
 
                 }

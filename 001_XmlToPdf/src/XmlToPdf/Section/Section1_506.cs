@@ -47,10 +47,10 @@ namespace XmlToPdf.Section
         {
             try
             {
-                // The page is added to the running total only when Params.BlankPages is set and
+                // The page is added to the running total when Params.BlankPages is set or
                 // IsBlankSection reports the section as not blank; otherwise the total is left
                 // unchanged. The terminate flag is not read here.
-                if (Params.BlankPages && !this.IsBlankSection())
+                if (Params.BlankPages || !this.IsBlankSection())
                 {
                     Params.TotalPages++;
                 }
@@ -155,7 +155,7 @@ namespace XmlToPdf.Section
                 var is040 = false;
                 try
                 {
-                    if (Convert.ToDouble(XmlToPdf.Helpers.Helper.GetPropValue<string>(nds, "Документ.НДС.СумУплНП.СумПУ_1731")) >= 0)
+                    if (Convert.ToDouble(XmlToPdf.Helpers.Helper.GetPropValue<string>(nds, "Документ.НДС.СумУплНП.СумПУ_1731"), CultureInfo.InvariantCulture) >= 0)
                     {
                         is040 = true;
                     }

@@ -40,9 +40,9 @@ namespace XmlToPdf.Section
         {
             try
             {
-                // Pages are counted only when blank pages are enabled and IsBlankSection reports
+                // Pages are counted when blank pages are enabled or IsBlankSection reports
                 // false; otherwise the running total stays unchanged.
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
 
                     var count = 1;

@@ -45,10 +45,10 @@ namespace XmlToPdf.Section
 			// builds from a Russian prefix and the original exception.
 			try
 			{
-                // Pages are added to the running total only when Params.BlankPages is set and
+                // Pages are added to the running total when Params.BlankPages is set or
                 // IsBlankSection() returns false; otherwise the method returns true without
                 // changing Params.TotalPages.
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     // Starts at one, so a return with no НалПодтв0 data still reserves one page.
                     int pageCount = 1;

@@ -37,17 +37,17 @@ namespace XmlToPdf.Section
         {
             try
             {
-                // Pages are counted only when blank pages are enabled and this section is not
+                // Pages are counted when blank pages are enabled or this section is not
                 // itself blank.
-                if (Params.BlankPages && !IsBlankSection())
+                if (Params.BlankPages || !IsBlankSection())
                 {
                     // Counts one page per 21 records, rounded up: 21 records give 1 page and 22
-                    // give 2. Without a СумОпер7 list, one page is counted, which matches the
-                    // single empty page ProcSection draws in that case.
+                    // give 2. Without a СумОпер7 list, or with an empty one, one page is counted,
+                    // which matches the single empty page ProcSection draws in that case.
                     if (nds.Документ != null && nds.Документ.НДС != null && nds.Документ.НДС.ОперНеНал != null &&
                         nds.Документ.НДС.ОперНеНал.СумОпер7 != null)
-                        Params.TotalPages += (int) Math.Ceiling((double)
-                            nds.Документ.НДС.ОперНеНал.СумОпер7.Count() / 21);
+                        Params.TotalPages += Math.Max(1, (int) Math.Ceiling((double)
+                            nds.Документ.НДС.ОперНеНал.СумОпер7.Count() / 21));
                     else
                         Params.TotalPages += 1;
                 }

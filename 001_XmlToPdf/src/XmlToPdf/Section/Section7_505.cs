@@ -21,7 +21,7 @@ namespace XmlToPdf.Section
         }
 
         /// <summary>
-        /// Adds pages to Params.TotalPages only when Params.BlankPages is set and IsBlankSection
+        /// Adds pages to Params.TotalPages when Params.BlankPages is set or IsBlankSection
         /// returns false; otherwise the total is left unchanged. With rows present the count is the
         /// row count over 21 rows per page, rounded up: 22 rows give Ceiling(22 / 21.0) = 2 pages.
         /// The terminate flag is not read here.
@@ -31,7 +31,7 @@ namespace XmlToPdf.Section
             try
             {
                 // проверяем предназначен ли раздел для печати
-                if (this.Params.BlankPages && !this.IsBlankSection())
+                if (this.Params.BlankPages || !this.IsBlankSection())
                 {
                     // Every link of the path is tested before СумОпер7 is read, so a return
                     // without this section is counted without throwing.
@@ -41,7 +41,7 @@ namespace XmlToPdf.Section
                     nds.Документ.НДС.ОперНеНал.СумОпер7 != null)
                     {
                         // проход по таблице
-                        this.Params.TotalPages += (int)Math.Ceiling(nds.Документ.НДС.ОперНеНал.СумОпер7.Count() / Convert.ToDouble(21));
+                        this.Params.TotalPages += Math.Max(1, (int)Math.Ceiling(nds.Документ.НДС.ОперНеНал.СумОпер7.Count() / Convert.ToDouble(21)));
                     }
                     else
                     {
