@@ -499,7 +499,7 @@ namespace XmlToPdf.Section
 					// Page i shows only the i-th payment document. When the list is shorter than
 					// the page count, this page's number and date are empty.
 					string номДоПодУпл = page == null ? string.Empty : page.ДокПдтвУпл == null ? string.Empty :
-                        page.ДокПдтвУпл.Count() > i ? Helper.GetPropValue<string>(page.ДокПдтвУпл[i], "НомДокПдтвУпл") : string.Empty;
+                        page.ДокПдтвУпл.Count() > i ? (Helper.GetPropValue<string>(page.ДокПдтвУпл[i], "НомДокПдтвУпл") ?? string.Empty) : string.Empty;
 
                     string датаДоПодУпл = page == null ? string.Empty : page.ДокПдтвУпл == null ? string.Empty :
                         page.ДокПдтвУпл.Count() > i ? Helper.GetPropValue<string>(page.ДокПдтвУпл[i], "ДатаДокПдтвУпл") : string.Empty;

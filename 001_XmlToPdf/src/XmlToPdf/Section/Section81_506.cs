@@ -627,7 +627,7 @@ namespace XmlToPdf.Section
                     // page is null, when the list is null, or when the list has no item i. The
                     // flag for these fields follows emptiness rather than i, so every page that
                     // has a document shows it.
-                    var data9 = page == null ? string.Empty : page.ДокПдтвУпл == null ? string.Empty : page.ДокПдтвУпл.Count() > i ? Helper.GetPropValue<string>(page.ДокПдтвУпл[i], "НомДокПдтвУпл") : string.Empty;
+                    var data9 = page == null ? string.Empty : page.ДокПдтвУпл == null ? string.Empty : page.ДокПдтвУпл.Count() > i ? (Helper.GetPropValue<string>(page.ДокПдтвУпл[i], "НомДокПдтвУпл") ?? string.Empty) : string.Empty;
                     var data10 = page == null ? string.Empty : page.ДокПдтвУпл == null ? string.Empty : page.ДокПдтвУпл.Count() > i ? Helper.GetPropValue<string>(page.ДокПдтвУпл[i], "ДатаДокПдтвУпл") : string.Empty;
                     AddFormTable(
                         ref page1, Params.TableParams, 358, 818, 22, data9.Length > 44 ? data9.Substring(0, 44) : data9, string.IsNullOrEmpty(data9));

@@ -1018,7 +1018,7 @@ namespace XmlToPdf.Section
                     // instead of u. With 3 documents and 1 date, copies 0 to 2 show documents 0 to
                     // 2 and only copy 0 shows a date.
                     var strNomDocUpl = page != null && page.ДокПдтвУпл != null && page.ДокПдтвУпл.Count() > u
-                        ? Helper.GetPropValue<string>(page.ДокПдтвУпл[u], "НомДокПдтвУпл")
+                        ? (Helper.GetPropValue<string>(page.ДокПдтвУпл[u], "НомДокПдтвУпл") ?? string.Empty)
                         : string.Empty;
                     var strDateDocUpl = page != null && page.ДокПдтвУпл != null && page.ДокПдтвУпл.Count() > u
                         ? Helper.GetPropValue<string>(page.ДокПдтвУпл[u], "ДатаДокПдтвУпл")
