@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Infragistics.Documents.Reports.Graphics;
 using Infragistics.Documents.Reports.Report;
@@ -38,7 +39,7 @@ namespace XmlToPdf
                 PayerDetails = controlledDeal.Document.Payer,
                 PdfLimitPages = PagesPerPDF,
                 BlankPages = blankPages,
-                DocumentDate = DateTime.Parse(controlledDeal.Document.Date)
+                DocumentDate = DateTime.Parse(controlledDeal.Document.Date, CultureInfo.GetCultureInfo("ru-RU"))
             };
 
             try
