@@ -26,6 +26,7 @@ namespace Tests
 
             Assert.True(result, string.Join("; ", errors));
             Assert.Equal(30, PdfText.Pages(output));
+            Assert.Matches(@"На\s+30\s+страницах", PdfText.Read(output, true));
             var text = PdfText.Read(output);
             foreach (var value in new[] { "ООО «СЕВЕРНЫЙ ВЕТЕР»", "7701234567", "ИВАНОВ", "125400", "П-101", "770312345678", "Д-81", "Р-902", "Р-991", "К-1001", "ПР-17", "Л-1101", "Н-1201" })
                 Assert.Contains(value, text);
@@ -60,6 +61,7 @@ namespace Tests
 
             var text = PdfText.Read(output);
             Assert.Contains("Покупка за период: c 01.01.2015 по 31.03.2015", text);
+            Assert.Contains("Продажа за период: c 01.01.2015 по 31.03.2015", text);
             Assert.Contains("Книга продаж", text);
             Assert.Equal("842.25 x 595.5", PdfText.PageSize(output));
         }
