@@ -132,8 +132,8 @@ namespace XmlToPdf.Section
                 AddText(pdf, 30, 559, new string[] { "Сумма налога, исчисленная к возмещению из", "бюджета в соответствии с пунктом 2 статьи 173", "Налогового кодекса Российской Федерации" }, Params.NormalTextStyle);
                 AddText(pdf, 30, 600, new string[] { "(величина разницы суммы строк 200 раздела 3, 130 раздела 4, 160", "раздела 6 и суммы строк 210 раздела 3, 120 раздела 4, 080", "раздела 5, 090 раздела 5, 170 раздела 6 < 0)" }, Params.LessTextStyle);
                 AddText(pdf, 353, 559, "050", Params.NormalTextStyle);
-                var стоимМинусРазница = Helper.GetPropValue<string>(nds, "Документ.НДС.СумУплНП.СумПУ_1731");
-                AddFormTable(ref pdf, Params.TableParams, 388, 557, 14, is040 ? string.Empty : стоимМинусРазница.StartsWith("-") ? стоимМинусРазница.Substring(1) : стоимМинусРазница);
+                var сумПУ1731 = Helper.GetPropValue<string>(nds, "Документ.НДС.СумУплНП.СумПУ_1731");
+                AddFormTable(ref pdf, Params.TableParams, 388, 557, 14, is040 ? string.Empty : сумПУ1731.StartsWith("-") ? сумПУ1731.Substring(1) : сумПУ1731);
 
 
                 AddText(pdf, 30, 669, new string[] { "Регистрационный номер договора инвестиционного", "товарищества" }, Params.NormalTextStyle);

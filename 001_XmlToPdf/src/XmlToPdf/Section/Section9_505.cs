@@ -666,7 +666,7 @@ namespace XmlToPdf.Section
                     // Cells are added in the exact column order of AddTableSection9. Adding or
                     // dropping one shifts every later value into the wrong column.
                     dataListTableString.Add(Helper.GetPropValue<string>(page, "НомерПор"));
-                    String codeVid = "";
+                    String cellText = "";
                     if (page.КодВидОпер != null)
                     {
                         // Operation codes are joined with "; " with no trailing separator; a
@@ -674,14 +674,14 @@ namespace XmlToPdf.Section
                         for (int i = 0; i < page.КодВидОпер.Count(); i++)
                         {
                             string a = page.КодВидОпер[i];
-                            codeVid += a;
-                            if (i != page.КодВидОпер.Count() - 1) codeVid += "; ";
+                            cellText += a;
+                            if (i != page.КодВидОпер.Count() - 1) cellText += "; ";
                         }
                     }
-                    // codeVid is reused as a scratch string for several cells, so it is reset
+                    // cellText is reused as a scratch string for several cells, so it is reset
                     // after each one is added.
-                    dataListTableString.Add(codeVid);
-                    codeVid = "";
+                    dataListTableString.Add(cellText);
+                    cellText = "";
                     // Number and date share one cell as "number, date". When the number is null,
                     // concatenation treats it as empty and the separator is skipped, so only the
                     // date remains; both null give an empty string.
@@ -714,14 +714,14 @@ namespace XmlToPdf.Section
                                     b = СвУчСдТипСведЮЛ.КПП;
                                 }
                             }
-                            codeVid += a + "/" + b;
-                            if (j != page.СвПокуп.Count() - 1) codeVid += "; ";
+                            cellText += a + "/" + b;
+                            if (j != page.СвПокуп.Count() - 1) cellText += "; ";
                         }
                     }
-                    dataListTableString.Add(codeVid);
+                    dataListTableString.Add(cellText);
                     // The intermediary name column is likewise always left empty.
                     dataListTableString.Add("");
-                    codeVid = "";
+                    cellText = "";
                     // There is at most one intermediary, formatted like a buyer; without one the
                     // cell stays empty rather than showing "/".
                     if (page.СвПос != null)
@@ -741,10 +741,10 @@ namespace XmlToPdf.Section
                                 b = СвУчСдТипСведЮЛ.КПП;
                             }
                         }
-                        codeVid += a + "/" + b;
+                        cellText += a + "/" + b;
                     }
-                    dataListTableString.Add(codeVid);
-                    codeVid = "";
+                    dataListTableString.Add(cellText);
+                    cellText = "";
                     if (page.ДокПдтвОпл != null)
                     {
                         // Payment documents become "number, date" joined with "; ", with the same
@@ -753,12 +753,12 @@ namespace XmlToPdf.Section
                         {
                             var a = Helper.GetPropValue<string>(page.ДокПдтвОпл[j], "НомДокПдтвОпл");
                             var b = Helper.GetPropValue<string>(page.ДокПдтвОпл[j], "ДатаДокПдтвОпл");
-                            codeVid += a + (a != null ? ", " : "")+ b;
-                            if (j != page.ДокПдтвОпл.Count() - 1) codeVid += "; ";
+                            cellText += a + (a != null ? ", " : "")+ b;
+                            if (j != page.ДокПдтвОпл.Count() - 1) cellText += "; ";
                         }
                     }
-                    dataListTableString.Add(codeVid);
-                    codeVid = "";
+                    dataListTableString.Add(cellText);
+                    cellText = "";
                     // Currency code, then the seven amounts and the exempt amount as plain
                     // strings, filling columns 11 to 19 unchanged.
                     dataListTableString.Add(Helper.GetPropValue<string>(page, "ОКВ"));
@@ -1345,18 +1345,18 @@ namespace XmlToPdf.Section
 
                     // Number and date of payment document b. A null record, a missing list or an
                     // index past the list gives an empty string.
-                    string vizitka = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > b ? Helper.GetPropValue<string>(page.ДокПдтвОпл[b], "НомДокПдтвОпл") ?? string.Empty : string.Empty;
+                    string payDocNumber = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > b ? Helper.GetPropValue<string>(page.ДокПдтвОпл[b], "НомДокПдтвОпл") ?? string.Empty : string.Empty;
 
-                    string dataVizitka = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > b ? Helper.GetPropValue<string>(page.ДокПдтвОпл[b], "ДатаДокПдтвОпл") : string.Empty;
+                    string payDocDate = page == null ? string.Empty : page.ДокПдтвОпл == null ? string.Empty : page.ДокПдтвОпл.Count() > b ? Helper.GetPropValue<string>(page.ДокПдтвОпл[b], "ДатаДокПдтвОпл") : string.Empty;
                     // Numbers longer than 172 characters continue in the 40-cell field below, as
                     // for the corrective invoice number. An empty number flags both fields.
-                    AddFormTable(ref sectionPage, Params.TableParams, 358, 216, 22, vizitka.Length > 172 ? vizitka.Substring(0, 172) : vizitka, string.IsNullOrEmpty(vizitka), 1.0f, 6);
+                    AddFormTable(ref sectionPage, Params.TableParams, 358, 216, 22, payDocNumber.Length > 172 ? payDocNumber.Substring(0, 172) : payDocNumber, string.IsNullOrEmpty(payDocNumber), 1.0f, 6);
 
-                    AddFormTable(ref sectionPage, Params.TableParams, 16, 250, 40, vizitka.Length > 172 ? vizitka.Substring(172) : string.Empty, string.IsNullOrEmpty(vizitka), 2.5f, 6);
+                    AddFormTable(ref sectionPage, Params.TableParams, 16, 250, 40, payDocNumber.Length > 172 ? payDocNumber.Substring(172) : string.Empty, string.IsNullOrEmpty(payDocNumber), 2.5f, 6);
 
                     // Date parts go into 2-, 2- and 4-cell fields, all flagged when the date is
                     // empty.
-                    string[] dateVizitka = dataVizitka == null ? new string[0] : dataVizitka.Split('.');
+                    string[] payDocDateParts = payDocDate == null ? new string[0] : payDocDate.Split('.');
 
                     AddText(sectionPage, 19, 344, new string[] { "Дата документа, подтверждающего оплату" }, Params.NormalTextStyle);
 
@@ -1364,18 +1364,18 @@ namespace XmlToPdf.Section
 
                     AddText(sectionPage, 322, 343, "130", Params.NormalTextStyle);
 
-                    AddFormTable(ref sectionPage, Params.TableParams, 358, 337, 2, dateVizitka.Any() ? dateVizitka[0] ?? string.Empty : string.Empty,
-                        string.IsNullOrEmpty(dataVizitka));
+                    AddFormTable(ref sectionPage, Params.TableParams, 358, 337, 2, payDocDateParts.Any() ? payDocDateParts[0] ?? string.Empty : string.Empty,
+                        string.IsNullOrEmpty(payDocDate));
 
                     AddText(sectionPage, 404, 341, ".", Params.TitleTextStyle);
 
                     AddFormTable(ref sectionPage, Params.TableParams, 415, 337, 2,
-                    dateVizitka.Count() > 1 ? dateVizitka[1] ?? string.Empty : string.Empty, string.IsNullOrEmpty(dataVizitka));
+                    payDocDateParts.Count() > 1 ? payDocDateParts[1] ?? string.Empty : string.Empty, string.IsNullOrEmpty(payDocDate));
 
                     AddText(sectionPage, 461, 341, ".", Params.TitleTextStyle);
 
                     AddFormTable(ref sectionPage, Params.TableParams, 472, 337, 4,
-                    dateVizitka.Count() > 2 ? dateVizitka[2] ?? string.Empty : string.Empty, string.IsNullOrEmpty(dataVizitka));
+                    payDocDateParts.Count() > 2 ? payDocDateParts[2] ?? string.Empty : string.Empty, string.IsNullOrEmpty(payDocDate));
 
                     AddText(sectionPage, 19, 396, new string[] { "Код валюты по ОКВ" }, Params.NormalTextStyle);
 
@@ -1519,13 +1519,13 @@ namespace XmlToPdf.Section
                     string stNalOsvb = page != null ? Helper.GetPropValue<string>(page, "СтоимПродОсв") ?? string.Empty : string.Empty;
 
                     // Exempt sales, the last amount on the page.
-                    string[] приб8ИПеред8 = stNalOsvb == null ? new string[0] : stNalOsvb.Split('.');
+                    string[] exemptParts = stNalOsvb == null ? new string[0] : stNalOsvb.Split('.');
                     AddFormTable(ref sectionPage, Params.TableParams, 358, 959, 17,
-                    приб8ИПеред8.Any() ? приб8ИПеред8[0] : string.Empty, b > 0);
+                    exemptParts.Any() ? exemptParts[0] : string.Empty, b > 0);
 
                     AddText(sectionPage, 687, 963, ".", Params.TitleTextStyle);
 
-                    AddFormTable(ref sectionPage, Params.TableParams, 698, 959, 2, приб8ИПеред8.Count() > 1 ? приб8ИПеред8[1] : string.Empty, b > 0);
+                    AddFormTable(ref sectionPage, Params.TableParams, 698, 959, 2, exemptParts.Count() > 1 ? exemptParts[1] : string.Empty, b > 0);
 
                     // Footer
                     AddText(sectionPage, 58, 1090, "1", Params.LessTextStyle6);
