@@ -287,11 +287,11 @@ namespace XmlToPdf.Section
                                    : Helper.GetPropValue<string>(page, "ДатаВыст").Split('.');
                 AddText(pag, 19, 304, "Дата выставления", Params.NormalTextStyle);
                 AddText(pag, 321, 304, "010", Params.NormalTextStyle);
-                AddFormTable(ref pag, Params.TableParams, 358, 298, 2, dataVyst.Any() ? dataVyst[0] : (string)string.Empty);
+                AddFormTable(ref pag, Params.TableParams, 358, 298, 2, dataVyst.Any() ? dataVyst[0] : string.Empty);
                 AddText(pag, 404, 302, ".", Params.TitleTextStyle);
-                AddFormTable(ref pag, Params.TableParams, 415, 298, 2, dataVyst.Count() > 1 ? dataVyst[1] : (string)string.Empty);
+                AddFormTable(ref pag, Params.TableParams, 415, 298, 2, dataVyst.Count() > 1 ? dataVyst[1] : string.Empty);
                 AddText(pag, 461, 302, ".", Params.TitleTextStyle);
-                AddFormTable(ref pag, Params.TableParams, 472, 298, 4, dataVyst.Count() > 2 ? dataVyst[2] : (string)string.Empty);
+                AddFormTable(ref pag, Params.TableParams, 472, 298, 4, dataVyst.Count() > 2 ? dataVyst[2] : string.Empty);
 
                 AddText(pag, 19, 350, new[] { "Код вида операции" }, Params.NormalTextStyle);
                 AddText(pag, 321, 350, "020", Params.NormalTextStyle);
@@ -322,11 +322,11 @@ namespace XmlToPdf.Section
                 var dataCF = Helper.GetPropValue<string>(page, "ДатаСчФПрод") == null ? new string[] { } : Helper.GetPropValue<string>(page, "ДатаСчФПрод").Split('.');
                 AddText(pag, 19, 584, "Дата счета-фактуры", Params.NormalTextStyle);
                 AddText(pag, 321, 584, "040", Params.NormalTextStyle);
-                AddFormTable(ref pag, Params.TableParams, 358, 578, 2, dataCF.Any() ? dataCF[0] : (string)string.Empty);
+                AddFormTable(ref pag, Params.TableParams, 358, 578, 2, dataCF.Any() ? dataCF[0] : string.Empty);
                 AddText(pag, 404, 582, ".", Params.TitleTextStyle);
-                AddFormTable(ref pag, Params.TableParams, 415, 578, 2, dataCF.Count() > 1 ? dataCF[1] : (string)string.Empty);
+                AddFormTable(ref pag, Params.TableParams, 415, 578, 2, dataCF.Count() > 1 ? dataCF[1] : string.Empty);
                 AddText(pag, 461, 582, ".", Params.TitleTextStyle);
-                AddFormTable(ref pag, Params.TableParams, 472, 578, 4, dataCF.Count() > 2 ? dataCF[2] : (string)string.Empty);
+                AddFormTable(ref pag, Params.TableParams, 472, 578, 4, dataCF.Count() > 2 ? dataCF[2] : string.Empty);
 
                 AddText(pag, 19, 630, new[] { "Номер исправления счета-фактуры" }, Params.NormalTextStyle);
                 AddText(pag, 321, 630, "050", Params.NormalTextStyle);
@@ -337,11 +337,11 @@ namespace XmlToPdf.Section
                                    : Helper.GetPropValue<string>(page, "ДатаИспрСчФ").Split('.');
                 AddText(pag, 19, 675, "Дата исправления счета-фактуры", Params.NormalTextStyle);
                 AddText(pag, 321, 675, "060", Params.NormalTextStyle);
-                AddFormTable(ref pag, Params.TableParams, 358, 669, 2, dataIspr.Any() ? dataIspr[0] : (string)string.Empty);
+                AddFormTable(ref pag, Params.TableParams, 358, 669, 2, dataIspr.Any() ? dataIspr[0] : string.Empty);
                 AddText(pag, 404, 673, ".", Params.TitleTextStyle);
-                AddFormTable(ref pag, Params.TableParams, 415, 669, 2, dataIspr.Count() > 1 ? dataIspr[1] : (string)string.Empty);
+                AddFormTable(ref pag, Params.TableParams, 415, 669, 2, dataIspr.Count() > 1 ? dataIspr[1] : string.Empty);
                 AddText(pag, 461, 673, ".", Params.TitleTextStyle);
-                AddFormTable(ref pag, Params.TableParams, 472, 669, 4, dataIspr.Count() > 2 ? dataIspr[2] : (string)string.Empty);
+                AddFormTable(ref pag, Params.TableParams, 472, 669, 4, dataIspr.Count() > 2 ? dataIspr[2] : string.Empty);
 
 
                 //"Номер корректировочного счета-фактуры"
@@ -354,11 +354,11 @@ namespace XmlToPdf.Section
                 var dataCKF = Helper.GetPropValue<string>(page, "ДатаКСчФПрод") == null ? new string[] { } : Helper.GetPropValue<string>(page, "ДатаКСчФПрод").Split('.');
                 AddText(pag, 19, 834, "Дата корректировочного счета-фактуры", Params.NormalTextStyle);
                 AddText(pag, 321, 834, "080", Params.NormalTextStyle);
-                AddFormTable(ref pag, Params.TableParams, 358, 827, 2, dataCKF.Any() ? dataCKF[0] : (string)string.Empty);
+                AddFormTable(ref pag, Params.TableParams, 358, 827, 2, dataCKF.Any() ? dataCKF[0] : string.Empty);
                 AddText(pag, 404, 831, ".", Params.TitleTextStyle);
-                AddFormTable(ref pag, Params.TableParams, 415, 827, 2, dataCKF.Count() > 1 ? dataCKF[1] : (string)string.Empty);
+                AddFormTable(ref pag, Params.TableParams, 415, 827, 2, dataCKF.Count() > 1 ? dataCKF[1] : string.Empty);
                 AddText(pag, 461, 831, ".", Params.TitleTextStyle);
-                AddFormTable(ref pag, Params.TableParams, 472, 827, 4, dataCKF.Count() > 2 ? dataCKF[2] : (string)string.Empty);
+                AddFormTable(ref pag, Params.TableParams, 472, 827, 4, dataCKF.Count() > 2 ? dataCKF[2] : string.Empty);
 
                 AddText(pag, 19, 875, new[] { "Номер исправления корректировочного счета-", "фактуры" }, Params.NormalTextStyle);
                 AddText(pag, 321, 881, "090", Params.NormalTextStyle);
@@ -367,11 +367,11 @@ namespace XmlToPdf.Section
                 var dataIsprKCF = Helper.GetPropValue<string>(page, "ДатаИспрКСчФ") == null ? new string[] { } : Helper.GetPropValue<string>(page, "ДатаИспрКСчФ").Split('.');
                 AddText(pag, 19, 924, new[] { "Дата исправления корректировочного счета-", "фактуры" }, Params.NormalTextStyle);
                 AddText(pag, 321, 931, "100", Params.NormalTextStyle);
-                AddFormTable(ref pag, Params.TableParams, 358, 923, 2, dataIsprKCF.Any() ? dataIsprKCF[0] : (string)string.Empty);
+                AddFormTable(ref pag, Params.TableParams, 358, 923, 2, dataIsprKCF.Any() ? dataIsprKCF[0] : string.Empty);
                 AddText(pag, 404, 927, ".", Params.TitleTextStyle);
-                AddFormTable(ref pag, Params.TableParams, 415, 923, 2, dataIsprKCF.Count() > 1 ? dataIsprKCF[1] : (string)string.Empty);
+                AddFormTable(ref pag, Params.TableParams, 415, 923, 2, dataIsprKCF.Count() > 1 ? dataIsprKCF[1] : string.Empty);
                 AddText(pag, 461, 927, ".", Params.TitleTextStyle);
-                AddFormTable(ref pag, Params.TableParams, 472, 923, 4, dataIsprKCF.Count() > 2 ? dataIsprKCF[2] : (string)string.Empty);
+                AddFormTable(ref pag, Params.TableParams, 472, 923, 4, dataIsprKCF.Count() > 2 ? dataIsprKCF[2] : string.Empty);
 
                 AddText(pag, 19, 980, new[] { "ИНН / КПП покупателя" }, Params.NormalTextStyle);
                 AddText(pag, 321, 979, "110", Params.NormalTextStyle);
@@ -554,11 +554,11 @@ namespace XmlToPdf.Section
                                        : Helper.GetPropValue<string>(сведПосрДеят, "ДатаСчФОтПрод").Split('.');
                     AddText(pag, 19, 502, "Дата счета-фактуры, полученного от продавца", Params.NormalTextStyle);
                     AddText(pag, 321, 502, "140", Params.NormalTextStyle);
-                    AddFormTable(ref pag, Params.TableParams, 358, 495, 2, dataCfpr.Any() ? dataCfpr[0] : (string)string.Empty);
+                    AddFormTable(ref pag, Params.TableParams, 358, 495, 2, dataCfpr.Any() ? dataCfpr[0] : string.Empty);
                     AddText(pag, 404, 499, ".", Params.TitleTextStyle);
-                    AddFormTable(ref pag, Params.TableParams, 415, 495, 2, dataCfpr.Count() > 1 ? dataCfpr[1] : (string)string.Empty);
+                    AddFormTable(ref pag, Params.TableParams, 415, 495, 2, dataCfpr.Count() > 1 ? dataCfpr[1] : string.Empty);
                     AddText(pag, 461, 499, ".", Params.TitleTextStyle);
-                    AddFormTable(ref pag, Params.TableParams, 472, 495, 4, dataCfpr.Count() > 2 ? dataCfpr[2] : (string)string.Empty);
+                    AddFormTable(ref pag, Params.TableParams, 472, 495, 4, dataCfpr.Count() > 2 ? dataCfpr[2] : string.Empty);
 
                     AddText(pag, 19, 562, new[] { "Код валюты по ОКВ" }, Params.NormalTextStyle);
                     AddText(pag, 322, 562, "150", Params.NormalTextStyle);
