@@ -166,8 +166,11 @@ namespace XmlToPdf.Section
                         // An individual's name is built from surname, first name and patronymic
                         // joined by single spaces, so "A", "B" and "C" give "A B C".
                         name = ((Entities.ФайлДокументСвНПНПФЛ)svnp.Item).ФИО == null ? String.Empty : ((Entities.ФайлДокументСвНПНПФЛ)svnp.Item).ФИО.Фамилия;
-                        name = ((Entities.ФайлДокументСвНПНПФЛ)svnp.Item).ФИО == null ? name : name + " " + ((Entities.ФайлДокументСвНПНПФЛ)svnp.Item).ФИО.Имя;
-                        name = ((Entities.ФайлДокументСвНПНПФЛ)svnp.Item).ФИО == null ? name : name + " " + ((Entities.ФайлДокументСвНПНПФЛ)svnp.Item).ФИО.Отчество;
+                        if (((Entities.ФайлДокументСвНПНПФЛ)svnp.Item).ФИО != null)
+                        {
+                            name = name + " " + ((Entities.ФайлДокументСвНПНПФЛ)svnp.Item).ФИО.Имя;
+                            name = name + " " + ((Entities.ФайлДокументСвНПНПФЛ)svnp.Item).ФИО.Отчество;
+                        }
                     }
                 }
                 // The same 40-cell field holds the organisation name for legal entities and the
