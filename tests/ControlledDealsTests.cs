@@ -66,6 +66,9 @@ namespace Tests
             Assert.Contains("ЛЮТИК", pages[3]);
             Assert.Contains("АРЕНДАСКЛАДА", pages[5]);
             Assert.Contains("771234567890", pages[6]);
+
+            Assert.ThrowsAny<Exception>(() => new ControlledDeals().visualizeControlledDeals(Sample("ul.xml"), output, (page, total) => { },
+                (page, limit, file, files) => Path.Combine(_dir, "missing", "ul.pdf"), 100, (file, files) => { }, false, null));
         }
 
         [Fact]
@@ -84,6 +87,7 @@ namespace Tests
             Assert.Contains("03.04.1970", pages[1]);
             Assert.Contains("СОЛНЕЧНОГОРСК", pages[1]);
             Assert.Contains("НЕЖИЛОЕПОМЕЩЕНИЕ", pages[3]);
+            Assert.Matches("1201[.,]5", pages[3]);
             Assert.Contains("HE123456", pages[4]);
         }
 

@@ -899,13 +899,13 @@ namespace XmlToPdf
                         result.OKEI = reader.Value;
                         break;
                     case "Количество":
-                        result.Quantity = System.Convert.ToInt64(reader.Value);
+                        result.Quantity = System.Convert.ToDecimal(reader.Value, System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     case "ЦенаЕдин":
-                        result.PriceSingle = System.Convert.ToInt64(reader.Value);
+                        result.PriceSingle = System.Convert.ToDecimal(reader.Value, System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     case "СтоимИтог":
-                        result.PriceTotal = System.Convert.ToInt64(reader.Value);
+                        result.PriceTotal = System.Convert.ToDecimal(reader.Value, System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     case "ДатаСовСд":
                         result.DealDate = reader.Value;

@@ -11,6 +11,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using System.Xml.XPath;
 using System.Xml.Serialization;
@@ -1177,7 +1178,7 @@ namespace XmlToPdf
         }
 
         /// <summary>
-        /// Reads one subject entry. Its attributes mix strings with Int64 values, and it may have
+        /// Reads one subject entry. Its attributes mix strings with Int64 and decimal values, and it may have
         /// two optional place children.
         /// </summary>
         private static ControlledDealSubjectData procDealSubjectData(XmlReader reader)
@@ -1226,13 +1227,13 @@ namespace XmlToPdf
                         subjectData.OKEI = reader.Value;
                         break;
                     case "Количество":
-                        subjectData.Quantity = Convert.ToInt64(reader.Value);
+                        subjectData.Quantity = Convert.ToDecimal(reader.Value, CultureInfo.InvariantCulture);
                         break;
                     case "ЦенаЕдин":
-                        subjectData.PriceSingle = Convert.ToInt64(reader.Value);
+                        subjectData.PriceSingle = Convert.ToDecimal(reader.Value, CultureInfo.InvariantCulture);
                         break;
                     case "СтоимИтог":
-                        subjectData.PriceTotal = Convert.ToInt64(reader.Value);
+                        subjectData.PriceTotal = Convert.ToDecimal(reader.Value, CultureInfo.InvariantCulture);
                         break;
                     case "ДатаСовСд":
                         subjectData.DealDate = reader.Value;

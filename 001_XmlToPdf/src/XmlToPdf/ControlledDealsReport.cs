@@ -144,18 +144,14 @@ namespace XmlToPdf
                     }
                 }
 
-                try
+                if (currentPage != 0)
                 {
-                    if (currentPage != 0)
+                    updateProgressFiles(++currentPdfFile, globalParams.TotalPdfFiles);
+                    using (var stream = NextOutputStream(globalParams.PageNumber, globalParams.PdfLimitPages, currentPdfFile, globalParams.TotalPdfFiles))
                     {
-                        updateProgressFiles(++currentPdfFile, globalParams.TotalPdfFiles);
-                        using (var stream = NextOutputStream(globalParams.PageNumber, globalParams.PdfLimitPages, currentPdfFile, globalParams.TotalPdfFiles))
-                        {
-                            report.Publish(stream, FileFormat.PDF);
-                        }
+                        report.Publish(stream, FileFormat.PDF);
                     }
                 }
-                catch (Exception) { }
             }
             finally
             {
